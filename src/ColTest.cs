@@ -17,12 +17,9 @@ public class ColTest : MonoBehaviour
         
     }
 
-    /// <summary>
-    /// The log text does not match the callback name, so enter and exit logs read reversed.
-    /// </summary>
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        Debug.Log("OnCollisionExit ");
+        Debug.Log("OnCollisionEnter ");
     }
 
     private void OnCollisionStay2D(Collision2D collision)
@@ -32,7 +29,7 @@ public class ColTest : MonoBehaviour
 
     private void OnCollisionExit2D(Collision2D collision)
     {
-        Debug.Log("OnCollisionEnter ");
+        Debug.Log("OnCollisionExit ");
     }
 
     /// <summary>
@@ -58,7 +55,7 @@ public class ColTest : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D other)
     {
-        Debug.Log("OnCollisionStay ");
+        Debug.Log("OnTriggerStay2D ");
     }
 
     private void OnTriggerExit2D(Collider2D other)
@@ -69,6 +66,6 @@ public class ColTest : MonoBehaviour
 
         }
 
-        Debug.Log("OnTriggerEnter2D ");
+        Debug.Log("OnTriggerExit2D ");
     }
 }

@@ -225,7 +225,7 @@ public class CustomGrid : MonoBehaviour
     /// bIsIngame selects the play-scene objects and prefab instead of the editor ones. Any existing
     /// cells should be removed with deleteGrid first.
     /// </summary>
-    public void CreateDataGrid(bool bIsIngame, bool bIsMain, bool _bIsRestart, bool bIsMoveParent = false)
+    public void CreateDataGrid(bool bIsIngame, bool bIsMain, bool _bIsRestart = false, bool bIsMoveParent = false)
     {
         GameObject go = null;
         GameObject deployGrid = null;

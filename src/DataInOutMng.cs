@@ -353,9 +353,9 @@ public class DataInOutMng {
 		sciInfo.dtStage = new Dictionary<string, SaveStageInfo>();
 		dtMapInfo.Add(chapterKey, sciInfo);
 		
-		// The loop bound is the number of root fields in the file. Stage keys from 1 up to that
-		// count are tried, and missing ones are skipped.
-		for(int nStage = 0; nStage < jsonData.Count; nStage++) // 스테이지당 숫자
+		// Stage keys are tried from StageKey1 to StageKey100, as DataLoad2 does, and missing ones
+		// are skipped.
+		for(int nStage = 0; nStage < 100; nStage++) // 스테이지당 숫자
 		{
 			string stageKey = "StageKey" + (nStage+1);
 			
@@ -385,6 +385,28 @@ public class DataInOutMng {
 			GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].fMainGridAddPositionX = (double)jsonData["dtStage"][stageKey]["fMainGridAddPositionX"];
 			GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].fMainGridAddPositionY = (double)jsonData["dtStage"][stageKey]["fMainGridAddPositionY"];
 		
+			// 메인 그리드 셀 활성 정보 (DataLoad2 와 같은 방식)
+			GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].arrMainGridCellActive = new bool[GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntY,GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX];
+			if(JsonDataContainsKey(jsonData["dtStage"][stageKey], "arrMainGridCellActive")){
+				if(((object)jsonData["dtStage"][stageKey]["arrMainGridCellActive"]).ToString() != "null"){
+				int nXcout = 0;
+				int nYcout = 0;
+				for(int nActive=0; nActive < jsonData["dtStage"][stageKey]["arrMainGridCellActive"].Count; nActive++){
+					if(nXcout >= GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX){
+						nYcout++;
+						nXcout = 0;
+						}
+					GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].arrMainGridCellActive[nYcout,nXcout] = (bool)jsonData["dtStage"][stageKey]["arrMainGridCellActive"][nActive];
+					nXcout++;
+				}
+				}
+			} else {
+				for(int yArr=0; yArr<GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntY; yArr++){
+					for(int xArr=0; xArr<GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX; xArr++){
+						GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].arrMainGridCellActive[yArr,xArr] = true;
+					}
+				}
+			}
 
 			//  dictionary 에 데이터 넣기
 			GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].dtBlock = new Dictionary<string, SaveBlock>();

@@ -108,7 +108,7 @@ public class GpgsMng : Singleton<GpgsMng>
     /// </summary>
     public void ProgessiveAchievement(AchievementType type, int value)
     {
-        if (type == AchievementType.Stage)
+        if (type == AchievementType.PlayCount)
         {
             if (UserMng.Instance.GetAllClearCount() >= 1000)
             {

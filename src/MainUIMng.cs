@@ -69,7 +69,7 @@ public class MainUIMng : MonoBehaviour
 
         GameMng.Instance.GameMngInit();
 
-        if (UserMng.Instance.m_nTelvirixTermsSign == 1)
+        if (UserMng.Instance.m_nApxTermsSign == 1)
         {
             TELVIRIX_TermsPopup.SetActive(false);
         }
@@ -79,7 +79,7 @@ public class MainUIMng : MonoBehaviour
             TELVIRIX_TermsPopup.SetActive(true);
         }
 
-        if (UserMng.Instance.m_nTelvirixFaceBookHint == 1)
+        if (UserMng.Instance.m_nApxFaceBookHint == 1)
         {
             ShopLayer.transform.Find("FacebookBonus").gameObject.SetActive(false);
         }
@@ -313,11 +313,11 @@ public class MainUIMng : MonoBehaviour
         if (GameMng.Instance.m_bisBlockSkinEffect)
             return;
 
-        ingameUIMng.TelvirixGetAHintAni.SetActive(false);
-        ingameUIMng.TelvirixGetAHintAni2.SetActive(false);
+        ingameUIMng.ApxGetAHintAni.SetActive(false);
+        ingameUIMng.ApxGetAHintAni2.SetActive(false);
         // The hint timer and both hint animations are reset so they do not carry over into the
         // next stage.
-        GameMng.Instance.fTelvirixHintTime = 0.0f;
+        GameMng.Instance.fApxHintTime = 0.0f;
 
         //여기에서 BlockMng에 들어가있는 Block들을 전부 파괴시켜 준다.
 
@@ -1382,7 +1382,7 @@ public class MainUIMng : MonoBehaviour
 
         ShopLayer.transform.Find("FacebookBonus").gameObject.SetActive(false);
 
-        string strFbInfoKey = "TelvirixFacebookHintPlus";
+        string strFbInfoKey = "ApxFacebookHintPlus";
 
         // true 라면 이미 쿠폰을 사용한 것 -> 쿠폰은 한계정당 1개만 제공됨
         PlayerPrefs.SetInt(strFbInfoKey, 1);
@@ -1469,7 +1469,7 @@ public class MainUIMng : MonoBehaviour
             if (Toggle_2.isOn)
             {
                 TELVIRIX_TermsPopup.SetActive(false);
-                string strTerms_key = "TelvirixTermsSign";
+                string strTerms_key = "ApxTermsSign";
 
                 // true 라면 이미 약관에 동의한 것
                 PlayerPrefs.SetInt(strTerms_key, 1);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Michsky.UI.Shift;
 
 /// <summary>
 /// Fills the progress bar and the "n / 100" text. For chapters 8, 9 and 12 it also unlocks the
