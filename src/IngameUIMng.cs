@@ -122,9 +122,8 @@ public class IngameUIMng : MonoBehaviour
     }
 
     /// <summary>
-    /// Follows the same reset sequence as the next stage button and still moves to the stage after
-    /// the current one. The chapter and stage arguments decide only the cleared flag passed to
-    /// CreateStage.
+    /// Follows the same reset sequence as the next stage button and moves to the given chapter and
+    /// stage.
     /// </summary>
     public void TargetStage(int _nChapter, int _nStage)
     {
@@ -144,7 +143,8 @@ public class IngameUIMng : MonoBehaviour
         }
 
         // Target
-        GameMng.Instance.nCurStageNum++;
+        GameMng.Instance.nCurChapterNum = _nChapter;
+        GameMng.Instance.nCurStageNum = _nStage;
 
         foreach (Transform child in objHintBlockMng.transform)
         {

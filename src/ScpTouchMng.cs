@@ -331,7 +331,7 @@ public class ScpTouchMng : MonoBehaviour
 
                 // In mode 3 a stage also clears when the checked cells match the stored solution
                 // shape; the popup waits 0.5 seconds.
-                if(Mode3ClearCheck(childBlockInfo) == true)
+                if(GameMng.Instance.nGameMode == 3 && Mode3ClearCheck(childBlockInfo) == true)
                 {
                   
                     SoundMngSct.inst.ShotSound(6);
@@ -731,9 +731,6 @@ public class ScpTouchMng : MonoBehaviour
     {
         Debug.Log("StageClear");
 
-        Singleton<GpgsMng>.GetInstance.ProgessiveAchievement(AchievementType.PlayCount, 0);
-        Singleton<GpgsMng>.GetInstance.PostScore();
-        
         bIsClearPopupTime = false;
         if(UserMng.Instance.GetIsClearTheStage(GameMng.Instance.nCurChapterNum, GameMng.Instance.nCurStageNum)==false)
         {
@@ -802,6 +799,10 @@ public class ScpTouchMng : MonoBehaviour
             
             inGameUIMngSct.ClearPopupActive(true);
         }
+
+        // 클리어가 저장된 뒤의 클리어 수로 업적과 점수를 올린다
+        Singleton<GpgsMng>.GetInstance.ProgessiveAchievement(AchievementType.PlayCount, 0);
+        Singleton<GpgsMng>.GetInstance.PostScore();
 
         SoundMngSct.inst.ShotSound(2);
         

@@ -54,8 +54,27 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn;
+        [SerializeField] bool m_IsOn;
+        public ToggleGroup group;
+
+        // Turning one on turns the others of its group off.
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                m_IsOn = value;
+                if (value && group != null)
+                    foreach (Transform child in group.transform)
+                    {
+                        Toggle t = child.GetComponent<Toggle>();
+                        if (t != null && t != this && t.group == group) t.m_IsOn = false;
+                    }
+            }
+        }
     }
+
+    public class ToggleGroup : MonoBehaviour { }
 
     public class ScrollRect : MonoBehaviour
     {
