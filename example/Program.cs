@@ -78,6 +78,7 @@ public static class Host
     /// </summary>
     public static string Run(string line)
     {
+        if (line.TrimStart().StartsWith("#")) return "";
         var sb = new StringBuilder();
         bool frame = false;
         foreach (string part in line.Split(';'))
@@ -88,7 +89,7 @@ public static class Host
 
     static string Exec(string[] w, ref bool frame)
     {
-        if (w.Length == 0 || w[0].StartsWith("#")) return "";
+        if (w.Length == 0) return "";
         try
         {
             switch (w[0])
