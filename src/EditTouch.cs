@@ -478,6 +478,10 @@ public class EditTouch : MonoBehaviour {
 
 
             }
+
+            // 손을 떼면 잡은 셀을 놓는다 (모드 0 과 같이)
+            if (Input.GetMouseButtonUp(0))
+                touchObj = null;
         }
     }
 
