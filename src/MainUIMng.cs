@@ -69,6 +69,9 @@ public class MainUIMng : MonoBehaviour
 
         GameMng.Instance.GameMngInit();
 
+        // 배경음 시작 (설정이 끔이면 SoundMngSct 가 틀지 않는다)
+        SoundMngSct.inst.PlayerBGM(0);
+
         if (UserMng.Instance.m_nApxTermsSign == 1)
         {
             TELVIRIX_TermsPopup.SetActive(false);
