@@ -201,6 +201,19 @@ public class ServicesAndEditorTests : GameTest
         Assert.Equal(firstCell, Cell("EditLayer/EditStandbyGrid", 0).position);
     }
 
+    // GameBlockMng.CreateBlock: two sample groups of three pieces, each at its start position.
+    [Fact]
+    public void Editor_CreateBlock_BuildsTheSampleGroups()
+    {
+        OpenEditor(4);
+        Run("call BlockMng GameBlockMng CreateBlock");
+        Transform blocks = Find("BlockMng").transform;
+        Assert.Equal(2, blocks.childCount);
+        Assert.Equal(new[] { 3, 3 }, blocks.Cast<Transform>().Select(g => g.childCount));
+        Assert.Equal(new Vector3(2f, 0.5f, 1f), blocks.GetChild(1).GetComponent<PuzzleBluckInfo>().vecFirstPos);
+        Assert.Equal("face_01", blocks.GetChild(0).GetChild(0).GetComponent<SkeletonAnimation>().skeleton.SkinName);
+    }
+
     // ---- Job 16: level files ----
 
     [Fact]
