@@ -212,6 +212,7 @@ public static class Host
             return c;
         }
         if (type.IsEnum) return Enum.Parse(type, s, true);
+        if (type == typeof(Vector2)) { string[] xy = s.Split(','); return new Vector2(F(xy[0]), F(xy[1])); }
         return System.Convert.ChangeType(s, type, Inv);
     }
 
