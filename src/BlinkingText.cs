@@ -8,8 +8,8 @@ using UnityEngine.UI;
 public class BlinkingText : MonoBehaviour
 {
     private Text flashingText;
-    // Start is called before the first frame update
-    void Start()
+    // 켜질 때마다 깜박임을 다시 시작한다 (꺼지면 코루틴이 멈추므로)
+    void OnEnable()
     {
         flashingText = GetComponent<Text>();
         StartCoroutine(BlinkText());

@@ -262,14 +262,17 @@ public class CustomGrid : MonoBehaviour
             Cell_HeightCnt = GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntY;
 
             // A zero count from the map data falls back to 10 so the main grid is never empty.
+            // The stage keeps the 10 too, so its saved counts match its active map.
             if (Cell_WidthCnt == 0)
             {
                 Cell_WidthCnt = 10;
+                GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX = 10;
             }
 
             if (Cell_HeightCnt == 0)
             {
                 Cell_HeightCnt = 10;
+                GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntY = 10;
             }
             GridCell = new GameObject[Cell_HeightCnt, Cell_WidthCnt];
 

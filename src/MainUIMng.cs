@@ -151,6 +151,12 @@ public class MainUIMng : MonoBehaviour
                 {
                     Destroy(blockMode2Layer.gameObject);
                 }
+
+                // BlockMog에 들어가있는 Block Object들을 전부 파괴 시킨다.
+                foreach (Transform blockMngSkin in GameObject.Find("BlockMng").transform)
+                {
+                    Destroy(blockMngSkin.gameObject);
+                }
             }
             else if (!bIsEditMode && linkedLayerDepth.Last.Value == 1) {
                 if (ExitPopup.activeSelf) {

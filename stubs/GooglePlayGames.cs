@@ -39,14 +39,15 @@ namespace GooglePlayGames
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            Reported.Add("achievement " + achievementID + " " + progress);
-            callback?.Invoke(true);
+            // The service refuses reports while the local user is signed out.
+            if (m_user.Signed) Reported.Add("achievement " + achievementID + " " + progress);
+            callback?.Invoke(m_user.Signed);
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            Reported.Add("score " + score + " " + board);
-            callback?.Invoke(true);
+            if (m_user.Signed) Reported.Add("score " + score + " " + board);
+            callback?.Invoke(m_user.Signed);
         }
 
         public void ShowAchievementsUI() { Reported.Add("achievements UI"); }

@@ -405,6 +405,12 @@ public class MenuTests : GameTest
         Run("wait 0.1");
         Assert.Equal(180, Find("ChapterLayer/ChapterScrollLayer/LevelContentGroup").GetComponent<GridLayoutGroup>().padding.left);
 
+        // Back at the title, "Touch the Screen" blinks again.
+        Run("key escape", "wait 0.1");
+        Assert.Equal("", Text("MenuLayer/TouchText"));
+        Run("wait 0.5");
+        Assert.Equal("Touch the Screen", Text("MenuLayer/TouchText"));
+
         // ColTest swaps the sprite of the blocks below the other collider's parent.
         Run("call ColTest ColTest OnTriggerEnter2D ColTest/Block2");
         Assert.Equal("col_hit", Find("ColTest/Block1").GetComponent<SpriteRenderer>().sprite.name);

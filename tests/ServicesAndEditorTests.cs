@@ -47,14 +47,16 @@ public class ServicesAndEditorTests : GameTest
     }
 
     /// <summary>
-    /// Edit mode, chapter 1, a new stage; the inspector sizes a 3x1 board of 1.0 cells (screen x 232,
-    /// 360, 488 at y 640) and a 4x2 standby grid of 0.5 cells (x 0, 64, 128, 192 at y 46, 110).
+    /// Edit mode, chapter 1, a new stage (after a look at stage lookedAt, if any); the inspector sizes a
+    /// 3x1 board of 1.0 cells (screen x 232, 360, 488 at y 640) and a 4x2 standby grid of 0.5 cells
+    /// (x 0, 64, 128, 192 at y 46, 110).
     /// </summary>
-    void OpenEditor(int stage)
+    void OpenEditor(int stage, int lookedAt = 0)
     {
         Start();
         Run(M("onChangeBtn", 4));
         PressChapter(1);
+        if (lookedAt > 0) { PressStage(lookedAt); Run("key escape"); }
         PressStage(stage);
         Run("set EditLayer/EditMainBackGrid CustomGrid Cell_WidthCnt 3",
             "set EditLayer/EditMainBackGrid CustomGrid Cell_HeightCnt 1",
@@ -134,7 +136,8 @@ public class ServicesAndEditorTests : GameTest
     [Fact]
     public void Editor_MakesALevel_SavesIt_NextStartPlaysIt()
     {
-        OpenEditor(4);
+        // Stage 5, only looked at, is saved too, with its fallback 10x10 board.
+        OpenEditor(4, 5);
         Assert.True(Find("EditLayer").activeSelf);
         Assert.Equal("1-4", Label("EditUILayer/UI_Chapter_Stage"));
         Assert.Equal(3, Find("EditLayer/EditMainBackGrid").transform.childCount);
@@ -170,7 +173,7 @@ public class ServicesAndEditorTests : GameTest
 
         // The next start plays it: two board cells (2,0 is off), one group that fills them.
         Start();
-        Assert.Equal(4, GameMng.Instance.dtMapInfo["ChapterKey1"].dtStage.Count);
+        Assert.Equal(5, GameMng.Instance.dtMapInfo["ChapterKey1"].dtStage.Count);
         PressChapter(1);
         PressStage(4);
         Transform board = Find("IngameLayer/MainBackGrid").transform;
@@ -182,6 +185,19 @@ public class ServicesAndEditorTests : GameTest
         Assert.Equal(board.GetChild(0).position, piece.position);
         Assert.True(Find("IngameUI/ClearPopup1").activeSelf);
         Assert.Equal("Stage 1-4", Label("IngameUI/ClearPopup1/StageText"));
+
+        // Back from a look at stage 2 in the editor leaves none of its groups: mode-3 stage 3 clears.
+        Start();
+        Run(M("onChangeBtn", 4));
+        PressChapter(1);
+        PressStage(2);
+        Run("key escape", "key escape", "key escape", M("onChangeBtn", 1));
+        PressChapter(1);
+        PressStage(3);
+        DragFinger(64, 193, 360, 384);
+        DragFinger(320, 193, 296, 512);
+        Run("wait 1");
+        Assert.True(Find("IngameUI/ClearPopup3").activeSelf);
     }
 
     [Fact]
@@ -251,17 +267,22 @@ public class ServicesAndEditorTests : GameTest
         Assert.Equal("= Local Player\n", Run("call GpgsMng GpgsMng GetNameGPGS"));
         Assert.NotNull(Singleton<GpgsMng>.GetInstance.GetImageGPGS());
 
-        PressChapter(1);
-        PressStage(50);
-        Run("call IngameLayer/ScpTouchMng ScpTouchMng onClickChitStageClear", "wait 1");
-        Assert.Equal(new[] { "achievement ACHIEVEMENT_ID_0 100", "score 50 LEADERBOARD_ID" }, Reported);
-
-        Run(M("onClickGoogleAchivment"), "call GpgsMng GpgsMng ShowLeaderboard");
-        Assert.Equal(new[] { "achievements UI", "leaderboard UI" }, Reported.Skip(2));
-
         Run("call GpgsMng GpgsMng LogoutGPGS");
         Assert.False(Social.localUser.authenticated);
         Assert.Equal("", Run("call GpgsMng GpgsMng GetNameGPGS"));
+
+        // Signed out, the 50th clear posts nothing and marks nothing; signed in again, the next clear posts it.
+        PressChapter(1);
+        PressStage(50);
+        Run("call IngameLayer/ScpTouchMng ScpTouchMng onClickChitStageClear", "wait 1");
+        Assert.Empty(Reported);
+        Assert.Equal(0, PlayerPrefs.GetInt("ACHIEVEMENT_ID_0"));
+        Run("call GpgsMng GpgsMng LoginGPGS", "wait 0.1", "call IngameUI IngameUIMng onClickNextStageBtn",
+            "call IngameLayer/ScpTouchMng ScpTouchMng onClickChitStageClear", "wait 1");
+        Assert.Equal(new[] { "achievement ACHIEVEMENT_ID_0 100", "score 51 LEADERBOARD_ID" }, Reported);
+
+        Run(M("onClickGoogleAchivment"), "call GpgsMng GpgsMng ShowLeaderboard");
+        Assert.Equal(new[] { "achievements UI", "leaderboard UI" }, Reported.Skip(2));
     }
 
     // ---- Job 18: ads ----
