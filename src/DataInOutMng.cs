@@ -219,43 +219,7 @@ public class DataInOutMng {
 					GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].fMainGridAddPositionX = (double)jsonData[chapterKey]["dtStage"][stageKey]["fMainGridAddPositionX"];
 					GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].fMainGridAddPositionY = (double)jsonData[chapterKey]["dtStage"][stageKey]["fMainGridAddPositionY"];
 					
-					// The array is indexed [row, column], that is [Y, X], so its size comes from
-					// the cell counts in that order. Every cell starts as false.
-					GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].arrMainGridCellActive = new bool[GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntY,GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX];
-					
-					// When the key is missing, every cell is set active. When the key is present
-					// but its value prints as "null", every cell stays inactive.
-					if(JsonDataContainsKey(jsonData[chapterKey]["dtStage"][stageKey], "arrMainGridCellActive")){
-						
-						if(((object)jsonData[chapterKey]["dtStage"][stageKey]["arrMainGridCellActive"]).ToString() != "null"){
-						int nXcout = 0;
-						int nYcout = 0;
-						// The JSON holds the grid as one flat list in row order. Each entry fills
-						// the next column, and when the column count is reached it moves to the
-						// next row. For example, with nMainGridCellCntX = 3, entries 0 to 2 fill
-						// row 0 and entry 3 goes to [1,0]. The wrap check runs before the write,
-						// so a row never overflows into column X.
-						for(int nActive=0; nActive < jsonData[chapterKey]["dtStage"][stageKey]["arrMainGridCellActive"].Count; nActive++){
-							if(nXcout >= GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX){
-								nYcout++;
-								nXcout = 0;
-								}
-							GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].arrMainGridCellActive[nYcout,nXcout] = (bool)jsonData[chapterKey]["dtStage"][stageKey]["arrMainGridCellActive"][nActive];
-							nXcout++;
-						}
-						}
-					} else {
-						
-						
-						for(int yArr=0; yArr<GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntY; yArr++){
-							for(int xArr=0; xArr<GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX; xArr++){
-								GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].arrMainGridCellActive[yArr,xArr] = true;
-							}
-						}
-						
-					}
-					
-
+					LoadMainGridCellActive(ssiInfo, jsonData[chapterKey]["dtStage"][stageKey]);
 
 					//  dictionary 에 데이터 넣기
 					GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].dtBlock = new Dictionary<string, SaveBlock>();
@@ -330,6 +294,48 @@ public class DataInOutMng {
 		}
 	}
 	/// <summary>
+	/// 메인 그리드 셀 활성 정보를 읽는다 (DataLoad2, TargetChapterLoad).
+	/// </summary>
+	void LoadMainGridCellActive(SaveStageInfo ssiInfo, JsonData jsonStage) {
+		// The array is indexed [row, column], that is [Y, X], so its size comes from
+		// the cell counts in that order. Every cell starts as false.
+		ssiInfo.arrMainGridCellActive = new bool[ssiInfo.nMainGridCellCntY,ssiInfo.nMainGridCellCntX];
+		
+		// When the key is missing, every cell is set active. When the key is present
+		// but its value prints as "null", every cell stays inactive.
+		if(JsonDataContainsKey(jsonStage, "arrMainGridCellActive")){
+			
+			if(((object)jsonStage["arrMainGridCellActive"]).ToString() != "null"){
+			int nXcout = 0;
+			int nYcout = 0;
+			// The JSON holds the grid as one flat list in row order. Each entry fills
+			// the next column, and when the column count is reached it moves to the
+			// next row. For example, with nMainGridCellCntX = 3, entries 0 to 2 fill
+			// row 0 and entry 3 goes to [1,0]. The wrap check runs before the write,
+			// so a row never overflows into column X.
+			for(int nActive=0; nActive < jsonStage["arrMainGridCellActive"].Count; nActive++){
+				if(nXcout >= ssiInfo.nMainGridCellCntX){
+					nYcout++;
+					nXcout = 0;
+					}
+				ssiInfo.arrMainGridCellActive[nYcout,nXcout] = (bool)jsonStage["arrMainGridCellActive"][nActive];
+				nXcout++;
+			}
+			}
+		} else {
+			
+			
+			for(int yArr=0; yArr<ssiInfo.nMainGridCellCntY; yArr++){
+				for(int xArr=0; xArr<ssiInfo.nMainGridCellCntX; xArr++){
+					ssiInfo.arrMainGridCellActive[yArr,xArr] = true;
+				}
+			}
+			
+		}
+		
+	}
+
+	/// <summary>
 	/// target Chapter Data Load
 	/// </summary>
 	/// <param name="_nTargetChapter">_n target chapter.</param>
@@ -385,28 +391,8 @@ public class DataInOutMng {
 			GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].fMainGridAddPositionX = (double)jsonData["dtStage"][stageKey]["fMainGridAddPositionX"];
 			GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].fMainGridAddPositionY = (double)jsonData["dtStage"][stageKey]["fMainGridAddPositionY"];
 		
-			// 메인 그리드 셀 활성 정보 (DataLoad2 와 같은 방식)
-			GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].arrMainGridCellActive = new bool[GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntY,GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX];
-			if(JsonDataContainsKey(jsonData["dtStage"][stageKey], "arrMainGridCellActive")){
-				if(((object)jsonData["dtStage"][stageKey]["arrMainGridCellActive"]).ToString() != "null"){
-				int nXcout = 0;
-				int nYcout = 0;
-				for(int nActive=0; nActive < jsonData["dtStage"][stageKey]["arrMainGridCellActive"].Count; nActive++){
-					if(nXcout >= GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX){
-						nYcout++;
-						nXcout = 0;
-						}
-					GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].arrMainGridCellActive[nYcout,nXcout] = (bool)jsonData["dtStage"][stageKey]["arrMainGridCellActive"][nActive];
-					nXcout++;
-				}
-				}
-			} else {
-				for(int yArr=0; yArr<GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntY; yArr++){
-					for(int xArr=0; xArr<GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].nMainGridCellCntX; xArr++){
-						GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].arrMainGridCellActive[yArr,xArr] = true;
-					}
-				}
-			}
+			// 메인 그리드 셀 활성 정보
+			LoadMainGridCellActive(ssiInfo, jsonData["dtStage"][stageKey]);
 
 			//  dictionary 에 데이터 넣기
 			GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].dtBlock = new Dictionary<string, SaveBlock>();
