@@ -28,10 +28,10 @@ public class CustomGrid : MonoBehaviour
     private List<GameObject> moveObjList = null;
 
     /// <summary>
-    /// Makes a new array of the same element type and copies the first min(old, new) elements in
-    /// flat row-major order. For a 2D array whose column count changes, values land in different
-    /// cells: with 3 columns resized to 4, old [1,0] becomes new [0,3]. Throws ArgumentException
-    /// when the rank differs from newSizes.Length.
+    /// Makes a new 2D array of the same element type and copies the overlapping rows and columns,
+    /// so each kept value stays in its [row, column] cell: with 3 columns resized to 4, old [1,0]
+    /// is new [1,0] and column 3 starts empty. Throws ArgumentException when the rank differs from
+    /// newSizes.Length.
     /// </summary>
     private static System.Array ResizeArray(System.Array arr, int[] newSizes)
     {
@@ -40,8 +40,10 @@ public class CustomGrid : MonoBehaviour
                                                "as there are elements in newSizes", "newSizes");
 
         var temp = System.Array.CreateInstance(arr.GetType().GetElementType(), newSizes);
-        int length = arr.Length <= temp.Length ? arr.Length : temp.Length;
-        System.Array.ConstrainedCopy(arr, 0, temp, 0, length);
+        int nRows = Math.Min(arr.GetLength(0), newSizes[0]);
+        int length = Math.Min(arr.GetLength(1), newSizes[1]);
+        for (int j = 0; j < nRows; j++)
+            System.Array.ConstrainedCopy(arr, j * arr.GetLength(1), temp, j * newSizes[1], length);
         return temp;
     }
 

@@ -52,15 +52,14 @@ public class DataInOutMng {
 	/// <param name="_nTargetChapter">_n target chapter.</param>
 	public void TargetChapterDataSave(int _nTargetChapter) {
 		
-		// The data written is the current chapter's (nCurChapterNum). The argument only chooses
-		// the file name.
-		string chapterKey = "ChapterKey" + GameMng.Instance.nCurChapterNum;
+		// The data written is the target chapter's, into that chapter's own file.
+		string chapterKey = "ChapterKey" + _nTargetChapter;
 		
 		string fileName = "ABC" + _nTargetChapter + ".txt";
 		
 		string filePath = Application.dataPath + "/Resources/Texts/" + fileName ;
 		
-		// Only the entry for the current chapter is serialized, so the file holds a single chapter
+		// Only the entry for that chapter is serialized, so the file holds a single chapter
 		// object rather than the whole map.
 		JsonData jsonData = JsonMapper.ToJson(GameMng.Instance.dtMapInfo[chapterKey]);
 		
@@ -92,27 +91,28 @@ public class DataInOutMng {
 					string stageKey = "StageKey" + (yy+1);
 					
 					int stgCnt = jsonData[nChapter]["dtStage"][stageKey].Count;
-					for(int nBlock = 0; nBlock < jsonData[nChapter]["dtStage"][stageKey].Count; nBlock++)
+					// Of the stage's fields only its block list, dtBlock, holds blocks.
+					for(int nBlock = 0; nBlock < 1; nBlock++)
 					{
-						for(int nBlockPointCnt = 0; nBlockPointCnt < jsonData[nChapter]["dtStage"][yy][nBlock].Count; nBlockPointCnt++)
+						for(int nBlockPointCnt = 0; nBlockPointCnt < jsonData[nChapter]["dtStage"][yy]["dtBlock"].Count; nBlockPointCnt++)
 						{
 							
 							GameObject blcokgo = new GameObject();
 							// Block positions are read as doubles and narrowed to float for the
 							// Unity position.
-							double dwPositionX = (double)jsonData[nChapter]["dtStage"][yy][nBlock][nBlockPointCnt]["wPositionX"];
-							double dwPositionY = (double)jsonData[nChapter]["dtStage"][yy][nBlock][nBlockPointCnt]["wPositionY"];
+							double dwPositionX = (double)jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["wPositionX"];
+							double dwPositionY = (double)jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["wPositionY"];
 							blcokgo.AddComponent<PuzzleBluckInfo>();
 							PuzzleBluckInfo blockinfo = blcokgo.GetComponent<PuzzleBluckInfo>();
 							// z is fixed at 1 for every block.
 							Vector3 vecBlockPos= new Vector3((float)dwPositionX, (float)dwPositionY, 1);
-							for(int m = 0 ; m < jsonData[nChapter]["dtStage"][yy][nBlock][nBlockPointCnt]["ltBlockPirece"].Count;m++)
+							for(int m = 0 ; m < jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["ltBlockPirece"].Count;m++)
 							{								// json file에 있는 데이타 읽기
-								int xx = (int)jsonData[nChapter]["dtStage"][yy][nBlock][nBlockPointCnt]["ltBlockPirece"][m]["nPointX"];
-								int yyy = (int)jsonData[nChapter]["dtStage"][yy][nBlock][nBlockPointCnt]["ltBlockPirece"][m]["nPointY"];
-								int nBlockGroupNum = (int)jsonData[nChapter]["dtStage"][yy][nBlock][nBlockPointCnt]["ltBlockPirece"][m]["BlockGroupNum"];
-								string strSkinName = jsonData[nChapter]["dtStage"][yy][nBlock][nBlockPointCnt]["ltBlockPirece"][m]["skinName"].ToString();
-								string strAniName = jsonData[nChapter]["dtStage"][yy][nBlock][nBlockPointCnt]["ltBlockPirece"][m]["aniName"].ToString();
+								int xx = (int)jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["ltBlockPirece"][m]["nPointX"];
+								int yyy = (int)jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["ltBlockPirece"][m]["nPointY"];
+								int nBlockGroupNum = (int)jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["ltBlockPirece"][m]["BlockGroupNum"];
+								string strSkinName = jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["ltBlockPirece"][m]["skinName"].ToString();
+								string strAniName = jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["ltBlockPirece"][m]["aniName"].ToString();
 								// Each piece is first placed at the world position of its
 								// standby-grid cell, indexed [Y, X], and then parented to the
 								// block object.
@@ -256,7 +256,7 @@ public class DataInOutMng {
 					GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].dtCompleteBlock = new Dictionary<string, SaveCompleteBlockInfo>();
 					
 					// If the file has no finished-block list, the stage keeps an empty dictionary.
-					if((object)jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"] != null)
+					if(JsonDataContainsKey(jsonData[chapterKey]["dtStage"][stageKey], "dtCompleteBlock") && (object)jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"] != null)
 					{
 						for(int nCBlock = 0; nCBlock < jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"].Count; nCBlock++)
 						{

@@ -72,6 +72,15 @@ public class EditUIMng : MonoBehaviour {
 
 		// 게임에 배치될 데이터
 		dt.Clear();
+		// 앞서 묶인 그룹의 조각은 셀을 떠나 있으므로, 그 부모를 레이어에서 다시 담는다
+		foreach (Transform iter in dbMng.transform)
+		{
+			dt["Block" + iter.GetComponent<BlockInfo>().nBlockGroupNum] = iter.gameObject;
+		}
+		foreach (Transform iter in dbMng2.transform)
+		{
+			dt["Block" + iter.GetComponent<BlockInfo>().nBlockGroupNum] = iter.gameObject;
+		}
 
 		foreach (Transform iter in EditMainBackGridObj.transform)
 		{
@@ -97,7 +106,13 @@ public class EditUIMng : MonoBehaviour {
 						{
 							y = iter2.transform.position.y;
 						}
+						// Pieces already under the parent keep their place when it moves.
+						Vector3 vecMove = dt[bname].transform.position - new Vector3 (x, y, 1.0f);
 						dt[bname].transform.position = new Vector3 (x, y, 1.0f);
+						foreach (Transform child in dt[bname].transform)
+						{
+							child.position += vecMove;
+						}
 					}
 					// id가 추가되어있지 않은 경우
 					else
@@ -189,7 +204,13 @@ public class EditUIMng : MonoBehaviour {
 						{
 							y = iter2.transform.position.y;
 						}
+						// Pieces already under the parent keep their place when it moves.
+						Vector3 vecMove = dt[bname].transform.position - new Vector3 (x, y, 1.0f);
 						dt[bname].transform.position = new Vector3 (x, y, 1.0f);
+						foreach (Transform child in dt[bname].transform)
+						{
+							child.position += vecMove;
+						}
 					}
 					// id가 추가되어있지 않은 경우
 					else

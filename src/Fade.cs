@@ -112,7 +112,7 @@ public class Fade : MonoBehaviour {
     public void FadeOutBtn(Button button)
     {
         // Text starts at zero alpha.
-        Color textColor = new Color(182f, 182f, 182f, 0f );
+        Color textColor = new Color(182f/255f, 182f/255f, 182f/255f, 0f );
         Text buttonText = button.GetComponentInChildren<Text>();
         buttonText.color = textColor;
         StartCoroutine(fadeButton(button, false, 0.5f));

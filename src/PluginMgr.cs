@@ -10,6 +10,7 @@ public class PluginMgr : MonoBehaviour {
 	public TextAsset jsonData;
 	public delegate void DelegateInapp();	// 화폐처림 충전해주는 부분에 대한 코르틴 설정해주럇 부테 외부 화폐충전 코드 OutterInapp();
 	DelegateInapp delFunc;
+	Sprite spGallery;	// 갤러리 이미지로 만든 스프라이트
 
 	public static PluginMgr Instance
 	{
@@ -58,7 +59,7 @@ public class PluginMgr : MonoBehaviour {
 		Debug.Log ("marketVer : " + marketVer);
 		
 
-		if( marketVer.CompareTo(appVer) > 0)	// marketVer > appVer
+		if( new System.Version(marketVer).CompareTo(new System.Version(appVer)) > 0)	// marketVer > appVer
 		{
 			Application.OpenURL ("market://details?id=com.elvitec.monbck.google.kr");
 		}
@@ -110,7 +111,16 @@ public class PluginMgr : MonoBehaviour {
 		
 		if (www.isDone)
 		{
-			img.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+			// www.texture makes a new texture on every read, so it is read once; the gallery image
+			// shown before goes with its texture.
+			Texture2D texture = www.texture;
+			if (spGallery != null)
+			{
+				Destroy(spGallery.texture);
+				Destroy(spGallery);
+			}
+			spGallery = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+			img.sprite = spGallery;
 			img.SetNativeSize();
 		}
 	}

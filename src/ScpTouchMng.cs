@@ -339,6 +339,8 @@ public class ScpTouchMng : MonoBehaviour
                     GameMng.Instance.m_bIsRestart = true;
 
                     bIsClearPopupTime = true;
+                    // ClearCheck below then skips, so the clear runs once.
+                    bIsClearState = true;
                     Invoke("StageClear", 0.5f);
                 }
 
@@ -665,10 +667,9 @@ public class ScpTouchMng : MonoBehaviour
                 {
                     BlockInfo blockinfo1 = tempGroupNode[i].GetComponent<BlockInfo>();
                     string BlockKey = "ComGroupBlock" + blockinfo1.nBlockGroupNum;
-                    // Stops scanning groups at the first one with no stored solution, so later
-                    // groups are not counted.
+                    // A group with no stored solution is skipped; later groups are still counted.
                     if(nodeStageinfo.dtCompleteBlock.ContainsKey(BlockKey)==false)
-                        break;
+                        continue;
                     
                     bool bIsCompleBlockOverlap =false;
                     for(int j =0; j <nodeStageinfo.dtCompleteBlock[BlockKey].ltBlockPirece.Count; j++)

@@ -40,7 +40,7 @@ public class UI_QuestController : MonoBehaviour {
 		{
 			GameObject ObjQuestCell = GameObject.Instantiate(QuestCellPrefab, Vector3.zero,Quaternion.identity) as GameObject;
 			ObjQuestCell.transform.parent = QuestLayerContent.transform;
-			ObjQuestCell.transform.localPosition = new Vector3(360,  400- i*-300,0);
+			ObjQuestCell.transform.localPosition = new Vector3(360,  400- i*300,0);
 
 		}
 

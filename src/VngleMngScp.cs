@@ -26,6 +26,7 @@ public class VngleMngScp : MonoBehaviour {
 	}
 
 	private List<string> placementIdList;
+	private System.Action<AdFinishedEventArgs> onAdFinished;	// 해제할 수 있게 붙인 핸들러를 둔다
 	public GameObject ApxHintGetAni;
 	public GameObject ApxHintGetOKAni;
 
@@ -33,13 +34,17 @@ public class VngleMngScp : MonoBehaviour {
 	void Start () {
 		Vungle.init ("YOUR_VUNGLE_ANDROID_APP_ID", "YOUR_VUNGLE_IOS_APP_ID", string.Empty);
 
-		// The handler is attached once, in Start, after Vungle.init.
+		// The handler is attached once, in Start, after Vungle.init, and detached at OnDestroy.
 		initializeEventHandlers ();
+	}
+
+	void OnDestroy () {
+		Vungle.onAdFinishedEvent -= onAdFinished;
 	}
 
 	void initializeEventHandlers()
 	{
-		Vungle.onAdFinishedEvent += (args) => 
+		onAdFinished = (args) => 
 		{
 			Debug.Log("VunglAd finished - watched time:" + args.TimeWatched + ", total duration:" + args.TotalDuration +
 				", was call to action clicked:" + args.WasCallToActionClicked + ", is completed view:" + args.IsCompletedView);
@@ -54,6 +59,7 @@ public class VngleMngScp : MonoBehaviour {
 				StartCoroutine("ATX_HintAniEndFunc");
 			}
 		};
+		Vungle.onAdFinishedEvent += onAdFinished;
 	}
 
 	IEnumerator ATX_HintAniEndFunc() 

@@ -70,10 +70,10 @@ namespace com.example.mylibrary
         // Every call the game made, by method name, for the host.
         public static readonly List<string> Calls = new List<string>();
 
-        // The installed version, which is also the store's: no update is offered.
-        public static string AppVersion = "1.0";
+        // The installed version and the store's: the same, so no update is offered.
+        public static string AppVersion = "1.0", MarketVersion = "1.0";
 
-        internal static void Reset() { Calls.Clear(); }
+        internal static void Reset() { Calls.Clear(); AppVersion = MarketVersion = "1.0"; }
 
         // The plugin answers its start-up on the PluginMgr object.
         public static void InitPlugin(AndroidJavaObject activity)
@@ -84,7 +84,7 @@ namespace com.example.mylibrary
 
         public static string getAppVersion() { Calls.Add("getAppVersion"); return AppVersion; }
 
-        public static string getMarketVersionFast() { Calls.Add("getMarketVersionFast"); return AppVersion; }
+        public static string getMarketVersionFast() { Calls.Add("getMarketVersionFast"); return MarketVersion; }
 
         // No gallery here: no image comes back.
         public static void OpenGallery() { Calls.Add("OpenGallery"); }

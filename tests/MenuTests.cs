@@ -364,6 +364,9 @@ public class MenuTests : GameTest
         Assert.True(Shown("QuestLayer"));
         Assert.Equal(rows, Find("QuestLayer/QuestContent").transform.childCount);
         Assert.All(Find("QuestLayer/QuestContent").transform.Cast<Transform>(), c => Assert.True(c.gameObject.activeInHierarchy));
+        // The list runs down, 300 a row.
+        Assert.Equal(Enumerable.Range(0, rows).Select(i => 400f - 300f * i),
+            Find("QuestLayer/QuestContent").transform.Cast<Transform>().Select(c => c.localPosition.y));
     }
 
     [Fact]

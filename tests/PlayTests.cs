@@ -273,6 +273,12 @@ public class PlayTests : GameTest, IDisposable
         Start();
         Assert.False(Find("ShopLayer/FacebookBonus").activeSelf);
         Assert.Equal(6, PlayerPrefs.GetInt("HintHoldCnt"));
+
+        // The video manager made again, as a scene reload does: one video still gives one hint.
+        UnityEngine.Object.Instantiate(Find("VungleMng"));
+        UnityEngine.Object.Destroy(Find("VungleMng"));
+        Run("wait 0.1", "call VungleMng(Clone) VngleMngScp ShowVideoVangle");
+        Assert.Equal(7, PlayerPrefs.GetInt("HintHoldCnt"));
     }
 
     // ---- the rules ----
@@ -406,6 +412,31 @@ public class PlayTests : GameTest, IDisposable
         Assert.Equal(filled, Filled());
         Assert.Equal(popup, ClearPopupShown());
         Assert.Equal(popup == "" ? 0 : 1, PlayerPrefs.GetInt("UserChapterKey1UserStageKey3"));
+    }
+
+    // Stage 3 with a third group that has no stored solution, first or last among the groups: the
+    // solved shape clears it (the rest left free), and so does the full board, once.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void Mode3_AGroupWithoutASolutionNeitherBlocksNorRepeatsTheClear(bool first)
+    {
+        Start();
+        SaveStageInfo stage = GameMng.Instance.dtMapInfo["ChapterKey1"].dtStage["StageKey3"];
+        var pieces = new List<SaveBlockPiece>();
+        foreach (int[] p in new[] { new[] { 1, 0 }, new[] { 0, 1 }, new[] { 1, 1 } })
+            pieces.Add(new SaveBlockPiece { nPointX = p[0], nPointY = p[1], BlockGroupNum = 2, skinName = "face_01", aniName = "block_03" });
+        var blocks = stage.dtBlock.ToList();
+        blocks.Insert(first ? 0 : blocks.Count, new KeyValuePair<string, SaveBlock>("Block2",
+            new SaveBlock { wPositionX = 4.0, wPositionY = 0.86, ltBlockPirece = pieces }));
+        stage.dtBlock = blocks.ToDictionary(b => b.Key, b => b.Value);
+        Play(3);
+        if (!first) Drag(2, 1, 1);
+        Drag(0, 0, 0);
+        Drag(1, 0, 1);
+        Run("wait 1");
+        Assert.Equal("ClearPopup3", ClearPopupShown());
+        Assert.Single(EngineHost.SoundsPlayed, "clear");
     }
 
     // A skin clear: a tap plays the new block's effect; the set's 12th block then opens ClearPopup4 with

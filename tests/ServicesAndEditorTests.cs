@@ -116,6 +116,11 @@ public class ServicesAndEditorTests : GameTest
         Assert.Equal("1.0", Label("PluginMgr/PluginText"));
         Assert.Contains("getMarketVersionFast", UnityBinder.Calls);
         Assert.Empty(EngineHost.OpenedUrls);
+        // A newer store version by number (1.10 after 1.9) offers the update.
+        UnityBinder.AppVersion = "1.9";
+        UnityBinder.MarketVersion = "1.10";
+        Run("call PluginMgr PluginMgr onClick");
+        Assert.Single(EngineHost.OpenedUrls, u => u.StartsWith("market://"));
 
         Run("call PluginMgr PluginMgr onClickGallery");
         Assert.Contains("OpenGallery", UnityBinder.Calls);
@@ -129,6 +134,12 @@ public class ServicesAndEditorTests : GameTest
         Run("call PluginMgr PluginMgr OnImageResult " + png, "wait 0.1");
         Assert.Equal("file://" + png, Label("PluginMgr/PluginText"));
         Assert.Equal(new Rect(0, 0, 3, 2), image.sprite.rect);
+
+        // A second image replaces the first, whose sprite and texture are destroyed.
+        Sprite first = image.sprite;
+        Run("call PluginMgr PluginMgr OnImageResult " + png, "wait 0.1");
+        Assert.True(first == null && first.texture == null);
+        Assert.True(image.sprite != null && image.sprite.texture != null);
     }
 
     // ---- Job 15: level editor ----
@@ -167,7 +178,8 @@ public class ServicesAndEditorTests : GameTest
         DragFinger(232, 640, 64, 110);
         Assert.Equal(Cell("EditLayer/EditStandbyGrid", 5).position, group.position);
 
-        Run(E("onClickDataSave"));
+        // Deploy mode left again before the save: the group is still saved.
+        Run(E("onClickBlockDeployBtn"), E("onClickDataSave"));
         Run("key escape");
         Assert.Equal(0, Find("EditLayer/DeployBlockLayer").transform.childCount);
 
@@ -217,6 +229,20 @@ public class ServicesAndEditorTests : GameTest
         Assert.Equal(firstCell, Cell("EditLayer/EditStandbyGrid", 0).position);
     }
 
+    // SetupGrid on stage 2 (3x3, cell 1,1 off) made 4x3: cells keep their on/off place.
+    [Fact]
+    public void Editor_SetupGrid_KeepsSwitchedOffCellsInPlace()
+    {
+        Start();
+        Run(M("onChangeBtn", 4));
+        PressChapter(1);
+        PressStage(2);
+        Run("set EditLayer/EditMainBackGrid CustomGrid Cell_WidthCnt 4", E("SetupGrid"));
+        CustomGrid board = Find("EditLayer/EditMainBackGrid").GetComponent<CustomGrid>();
+        Assert.False(board.GridCell[1, 1].GetComponent<BlockInfo>().bIsActive);
+        Assert.True(board.GridCell[1, 0].GetComponent<BlockInfo>().bIsActive);
+    }
+
     // GameBlockMng.CreateBlock: two sample groups of three pieces, each at its start position.
     [Fact]
     public void Editor_CreateBlock_BuildsTheSampleGroups()
@@ -240,13 +266,25 @@ public class ServicesAndEditorTests : GameTest
         Run("call - DataInOutMng DataSave");
         Assert.Equal(JsonMapper.ToObject(before).ToJson(), JsonMapper.ToObject(File.ReadAllText(LevelFile)).ToJson());
 
-        // Chapter 1 (the current one) saved as the file of chapter 2, loaded back as chapter 2.
-        Run("call - DataInOutMng TargetChapterDataSave 2", "call - DataInOutMng TargetChapterLoad 2");
-        Assert.True(File.Exists(Path.Combine(DataPath, "Resources", "Texts", "ABC2.txt")));
+        // Chapter 1 saved to its own file while chapter 2 is current, and loaded back from it.
         Dictionary<string, SaveChapterlnfo> map = GameMng.Instance.dtMapInfo;
-        Assert.Equal(JsonMapper.ToJson(map["ChapterKey1"]), JsonMapper.ToJson(map["ChapterKey2"]));
-        Assert.Equal(3, map["ChapterKey2"].dtStage.Count);
-        Assert.False(map["ChapterKey2"].dtStage["StageKey2"].arrMainGridCellActive[1, 1]);
+        string chapter1 = JsonMapper.ToJson(map["ChapterKey1"]);
+        Run("set - GameMng nCurChapterNum 2", "call - DataInOutMng TargetChapterDataSave 1");
+        Assert.True(File.Exists(Path.Combine(DataPath, "Resources", "Texts", "ABC1.txt")));
+        map.Remove("ChapterKey1");
+        Run("call - DataInOutMng TargetChapterLoad 1");
+        Assert.Equal(chapter1, JsonMapper.ToJson(map["ChapterKey1"]));
+        Assert.Equal(3, map["ChapterKey1"].dtStage.Count);
+        Assert.False(map["ChapterKey1"].dtStage["StageKey2"].arrMainGridCellActive[1, 1]);
+
+        // DataLoad, in play, makes each stage's blocks of the level file with their pieces.
+        PressChapter(1);
+        PressStage(1);
+        Run("call - DataInOutMng DataLoad");
+        List<GameObject> blocks = EngineHost.Roots.Where(g => g.GetComponent<PuzzleBluckInfo>() != null).ToList();
+        Assert.Equal(6, blocks.Count);
+        Assert.Equal(new Vector3(0.5f, 0.86f, 1f), blocks[0].GetComponent<PuzzleBluckInfo>().vecFirstPos);
+        Assert.All(blocks, b => Assert.True(b.transform.childCount >= 3));
 
         // Documents files sit beside the Assets folder (on a desktop).
         Assert.Equal("= " + Path.Combine(Root, "note.txt") + "\n", Run("call - DataInOutMng pathForDocumentsFile note.txt"));
