@@ -73,13 +73,12 @@ public class EditUIMng : MonoBehaviour {
 		// 게임에 배치될 데이터
 		dt.Clear();
 		// 앞서 묶인 그룹의 조각은 셀을 떠나 있으므로, 그 부모를 레이어에서 다시 담는다
-		foreach (Transform iter in dbMng.transform)
+		foreach (GameObject layer in new GameObject[] { dbMng, dbMng2 })
 		{
-			dt["Block" + iter.GetComponent<BlockInfo>().nBlockGroupNum] = iter.gameObject;
-		}
-		foreach (Transform iter in dbMng2.transform)
-		{
-			dt["Block" + iter.GetComponent<BlockInfo>().nBlockGroupNum] = iter.gameObject;
+			foreach (Transform iter in layer.transform)
+			{
+				dt["Block" + iter.GetComponent<BlockInfo>().nBlockGroupNum] = iter.gameObject;
+			}
 		}
 
 		foreach (Transform iter in EditMainBackGridObj.transform)
