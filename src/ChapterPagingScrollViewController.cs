@@ -23,7 +23,7 @@ public class ChapterPagingScrollViewController : ViewController, IBeginDragHandl
 	/// Page settled by the last snap or SetTargetPage. OnEndDrag compares against it to see whether
 	/// a drag already changed page.
 	/// </summary>
-	private int m_prevePageIndex;
+	private int m_prevPageIndex;
 
 	private Rect m_currentViewRect;
 
@@ -82,23 +82,23 @@ public class ChapterPagingScrollViewController : ViewController, IBeginDragHandl
     }
 
 
-    float daltaX = 0;
-    float daltaY = 0;
+    float deltaX = 0;
+    float deltaY = 0;
     public void OnBeginDrag(PointerEventData eventData){
         // A new drag cancels any running snap so LateUpdate stops overwriting the content
         // position.
         m_isAnimating = false;
-        daltaX = eventData.delta.x;
-        daltaY = eventData.delta.y;
+        deltaX = eventData.delta.x;
+        deltaY = eventData.delta.y;
     }
     public void OnEndDrag(PointerEventData eventData)
     {
-        float tempDaltaX = daltaX + eventData.delta.x;
-        float tempDaltaY = daltaY + eventData.delta.y;
+        float tempDeltaX = deltaX + eventData.delta.x;
+        float tempDeltaY = deltaY + eventData.delta.y;
 
         // Mostly vertical gestures return early, so no snap happens and the content stays where it
         // was dropped.
-        if(Mathf.Abs(tempDaltaX) < Mathf.Abs(tempDaltaY)){
+        if(Mathf.Abs(tempDeltaX) < Mathf.Abs(tempDeltaY)){
             return;
         }
 
@@ -113,7 +113,7 @@ public class ChapterPagingScrollViewController : ViewController, IBeginDragHandl
         int currentNumber = Mathf.RoundToInt (CachedScrollRect.content.anchoredPosition.x / offsetPerPage);
         // If the drop still rounds to the same page, a flick of at least 4 units in the last frame
         // moves one page against the flick direction.
-        if (currentNumber == m_prevePageIndex)
+        if (currentNumber == m_prevPageIndex)
         {
             if (Mathf.Abs (eventData.delta.x) >= 4.0f)
             {
@@ -131,7 +131,7 @@ public class ChapterPagingScrollViewController : ViewController, IBeginDragHandl
             currentNumber = grid.transform.childCount - 1;
         }
 
-        m_prevePageIndex = currentNumber;
+        m_prevPageIndex = currentNumber;
 
         float destXPosition = currentNumber * offsetPerPage;
 
@@ -192,7 +192,7 @@ public class ChapterPagingScrollViewController : ViewController, IBeginDragHandl
 
         float offsetPerPage =  -(grid.cellSize.x + grid.spacing.x);
         Vector2 fDestPerAnchor = new Vector2(offsetPerPage * _nPage ,CachedScrollRect.content.anchoredPosition.y);
-        m_prevePageIndex = _nPage;
+        m_prevPageIndex = _nPage;
         float destXPosition = _nPage * offsetPerPage;
         m_destPosition = new Vector2 (destXPosition, CachedScrollRect.content.anchoredPosition.y);
         m_initialPosition = CachedScrollRect.content.anchoredPosition;

@@ -44,8 +44,8 @@ public class ColTest : MonoBehaviour
         {
             if (tBlock.transform.position.y < tPos.y)
             {
-                SpriteRenderer tSprrr = tBlock.GetComponent<SpriteRenderer>();
-                tSprrr.sprite = tSpr;
+                SpriteRenderer tSprRenderer = tBlock.GetComponent<SpriteRenderer>();
+                tSprRenderer.sprite = tSpr;
             }
         }
 

@@ -153,7 +153,7 @@ public class DataInOutMng {
 	/// </summary>
 	public void DataLoad2() {
 
-		Dictionary<string, SaveChapterlnfo> dtMapInfo = GameMng.Instance.dtMapInfo;
+		Dictionary<string, SaveChapterInfo> dtMapInfo = GameMng.Instance.dtMapInfo;
 		
 		// Resources.Load takes a path relative to a Resources folder, without the file extension.
 		// It returns null when there is no such asset, and the method then stops.
@@ -177,7 +177,7 @@ public class DataInOutMng {
 			}
 			
 			
-			SaveChapterlnfo sciInfo = new SaveChapterlnfo();
+			SaveChapterInfo sciInfo = new SaveChapterInfo();
 			sciInfo.dtStage = new Dictionary<string, SaveStageInfo>();
 			// Dictionary.Add throws if this chapter key is already in dtMapInfo, so the map must
 			// not already hold the chapter before loading.
@@ -341,7 +341,7 @@ public class DataInOutMng {
 	/// <param name="_nTargetChapter">_n target chapter.</param>
 	public void TargetChapterLoad(int _nTargetChapter) {
 		
-		Dictionary<string, SaveChapterlnfo> dtMapInfo = GameMng.Instance.dtMapInfo;
+		Dictionary<string, SaveChapterInfo> dtMapInfo = GameMng.Instance.dtMapInfo;
 		
 		string fileName = "ABC" + _nTargetChapter + ".txt";
 		
@@ -355,7 +355,7 @@ public class DataInOutMng {
 		// is the same shape TargetChapterDataSave writes.
 		string chapterKey = "ChapterKey" + _nTargetChapter;
 		
-		SaveChapterlnfo sciInfo = new SaveChapterlnfo();
+		SaveChapterInfo sciInfo = new SaveChapterInfo();
 		sciInfo.dtStage = new Dictionary<string, SaveStageInfo>();
 		dtMapInfo.Add(chapterKey, sciInfo);
 		

@@ -353,7 +353,7 @@ public class EditUIMng : MonoBehaviour {
 
 		if (!GameMng.Instance.dtMapInfo.ContainsKey(curChapterKey))
 		{
-			SaveChapterlnfo newChapterKey = new SaveChapterlnfo();
+			SaveChapterInfo newChapterKey = new SaveChapterInfo();
 			newChapterKey.dtStage = new Dictionary<string, SaveStageInfo>();
 			GameMng.Instance.dtMapInfo.Add(curChapterKey, newChapterKey);
 		}

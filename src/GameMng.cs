@@ -21,7 +21,7 @@ public class GameMng
 
     public int m_nMaxBlockSkinSetNum = 36;
 
-    public Dictionary<string, SaveChapterlnfo> dtMapInfo;
+    public Dictionary<string, SaveChapterInfo> dtMapInfo;
 
     public bool m_bIsPause;
     public bool m_bIsRestart;
@@ -36,7 +36,7 @@ public class GameMng
     public int  nGameMode;
 
     public float           fApxHintTime;
-    public List<int>       CheckHintLinst;
+    public List<int>       CheckHintList;
 
     //싱글톤
     static private GameMng _instance = null;
@@ -69,10 +69,10 @@ public class GameMng
     /// </summary>
     public void GameMngInit()
     {
-        dtMapInfo = new Dictionary<string, SaveChapterlnfo>();
+        dtMapInfo = new Dictionary<string, SaveChapterInfo>();
         DataInOutMng.Instance.DataLoad2();
 
-        CheckHintLinst = new List<int>();
+        CheckHintList = new List<int>();
     }
 
     /// <summary>
@@ -82,82 +82,82 @@ public class GameMng
     /// </summary>
     public float GetDeployGridScaleByAdViewPosy(float fDeployScale)
     {
-        float fApal = 0f;
+        float fScale = 0f;
         if (fDeployScale >= 0.65f)
         {
-            fApal = 0.5f;
+            fScale = 0.5f;
         }
         else if (fDeployScale >= 0.55f)
         {
             if (Screen.width > 720 && Screen.height > 1280)
             {
-                fApal = 0.9f;
+                fScale = 0.9f;
             }
             else
             {
-                fApal = 0.55f;
+                fScale = 0.55f;
             }
         }
         else if (fDeployScale >= 0.5f)
         {
             if (Screen.width > 720 && Screen.height > 1280)
             {
-                fApal = 0.85f;
+                fScale = 0.85f;
             }
             else
             {
-                fApal = 0.65f;
+                fScale = 0.65f;
             }
         }
         else if(fDeployScale >= 0.45f)
         {
             if (Screen.width > 720 && Screen.height > 1280)
             {
-                fApal = 0.9f;
+                fScale = 0.9f;
             }
             else
             {
-                fApal = 0.66f;
+                fScale = 0.66f;
             }
         }
         else if (fDeployScale >= 0.4f)
         {
             if (Screen.width > 720 && Screen.height > 1280)
             {
-                fApal = 0.9f;
+                fScale = 0.9f;
             }
             else
             {
-                fApal = 0.75f;
+                fScale = 0.75f;
             }
         }
         else if (fDeployScale >= 0.35f)
         {
             if (Screen.width > 720 && Screen.height > 1280)
             {
-                fApal = 0.95f;
+                fScale = 0.95f;
             }
             else
             {
-                fApal = 0.72f;
+                fScale = 0.72f;
             }
         }
         else if (fDeployScale >= 0.3f)
         {
             if (Screen.width > 720 && Screen.height > 1280)
             {
-                fApal = 0.9f;
+                fScale = 0.9f;
             }
             else
             {
-                fApal = 0.7f;
+                fScale = 0.7f;
             }
         }
         else if (fDeployScale >= 0.25f)
         {
-            fApal = 0.36f;
+            fScale = 0.36f;
         }
-        return fApal;
+        return fScale;
     }
 
     /// <summary>
@@ -197,10 +197,10 @@ public class GameMng
     /// </summary>
     public bool Mode3Check()
     {
-        string strChaplkey = "ChapterKey" + Instance.nCurChapterNum;
-        string strSlagelkey = "StageKey" + Instance.nCurStageNum;
+        string strChapterKey = "ChapterKey" + Instance.nCurChapterNum;
+        string strStageKey = "StageKey" + Instance.nCurStageNum;
         // Throws KeyNotFoundException if the current chapter or stage has no saved entry.
-        SaveStageInfo stageInfo = Instance.dtMapInfo[strChaplkey].dtStage[strSlagelkey];
+        SaveStageInfo stageInfo = Instance.dtMapInfo[strChapterKey].dtStage[strStageKey];
 
         int nBlockCnt = 0;
 
@@ -274,10 +274,10 @@ public class GameMng
         GameObject objStandbyGrid   = GameObject.Find("StandbyGrid");
         CustomGrid DeployGrid       = objStandbyGrid.GetComponent<CustomGrid>();
 
-        string strChaplkey      = "ChapterKey" + nCurChapterNum;
-        string strSlagelkey     = "StageKey" + nCurStageNum;
+        string strChapterKey      = "ChapterKey" + nCurChapterNum;
+        string strStageKey     = "StageKey" + nCurStageNum;
 
-        SaveStageInfo stageInfo = dtMapInfo[strChaplkey].dtStage[strSlagelkey];
+        SaveStageInfo stageInfo = dtMapInfo[strChapterKey].dtStage[strStageKey];
 
         // The deploy grid is emptied before both grids are rebuilt, so pieces from the previous
         // stage are not left behind.
@@ -365,8 +365,8 @@ public class GameMng
 
                     if ( stageInfo.dtCompleteBlock.ContainsKey(strComBlockKeyValue) )
                     {
-                        int nPosionX = stageInfo.dtCompleteBlock[strComBlockKeyValue].nMainGridPoinX;
-                        int nPosionY = stageInfo.dtCompleteBlock[strComBlockKeyValue].nMainGridPoinY;
+                        int nPositionX = stageInfo.dtCompleteBlock[strComBlockKeyValue].nMainGridPoinX;
+                        int nPositionY = stageInfo.dtCompleteBlock[strComBlockKeyValue].nMainGridPoinY;
 
                         for (int j = 0; j < stageInfo.dtCompleteBlock[strComBlockKeyValue].ltBlockPirece.Count; j++)
                         {
@@ -381,8 +381,8 @@ public class GameMng
                             }
 
                         }
-                        obCurBlockInfo.nBlockCellX = nPosionX;
-                        obCurBlockInfo.nBlockCellY = nPosionY;
+                        obCurBlockInfo.nBlockCellX = nPositionX;
+                        obCurBlockInfo.nBlockCellY = nPositionY;
 
                         //블럭 부모 좌표 변경
                         Vector3 parentPos = MainGrid.GridCell[nComMinY, nComMinX].transform.position;
@@ -465,7 +465,7 @@ public class GameMng
             }
             else
             {
-                CheckHintLinst.Add(obCurBlockInfo.nBlockGroupNum);
+                CheckHintList.Add(obCurBlockInfo.nBlockGroupNum);
             }
 
             // Stores the saved position as the first position even for blocks placed on the main
@@ -508,25 +508,25 @@ public class GameMng
         DeployGrid.CreateDataGrid(false, false);
 
 
-        string strChaplkey = "ChapterKey" + nCurChapterNum;
-        string strSlagelkey = "StageKey" + nCurStageNum;
+        string strChapterKey = "ChapterKey" + nCurChapterNum;
+        string strStageKey = "StageKey" + nCurStageNum;
 
-        if ( dtMapInfo.ContainsKey(strChaplkey) == false )
+        if ( dtMapInfo.ContainsKey(strChapterKey) == false )
         {
-            SaveChapterlnfo addChapterInfo = new SaveChapterlnfo();
+            SaveChapterInfo addChapterInfo = new SaveChapterInfo();
             addChapterInfo.dtStage = new Dictionary<string, SaveStageInfo>();
-            dtMapInfo.Add(strChaplkey, addChapterInfo);
+            dtMapInfo.Add(strChapterKey, addChapterInfo);
         }
-        if (dtMapInfo[strChaplkey].dtStage.ContainsKey(strSlagelkey) == false)
+        if (dtMapInfo[strChapterKey].dtStage.ContainsKey(strStageKey) == false)
         {
             SaveStageInfo addStageInfo = new SaveStageInfo();
             addStageInfo.dtCompleteBlock = new Dictionary<string, SaveCompleteBlockInfo>();
             addStageInfo.dtBlock = new Dictionary<string, SaveBlock>();
 
-            dtMapInfo[strChaplkey].dtStage.Add(strSlagelkey, addStageInfo);
+            dtMapInfo[strChapterKey].dtStage.Add(strStageKey, addStageInfo);
         }
 
-        SaveStageInfo stageInfo = dtMapInfo[strChaplkey].dtStage[strSlagelkey];
+        SaveStageInfo stageInfo = dtMapInfo[strChapterKey].dtStage[strStageKey];
 
 
         GameObject objMainGridBack      = GameObject.Find("EditMainBackGrid");
@@ -727,7 +727,7 @@ public class GameMng
     /// Converts chapter and stage into one running stage number. For example, chapter 2, stage 5
     /// with 100 stages per chapter gives 105.
     /// </summary>
-    public int GetChaprterPlusStageNum()
+    public int GetChapterPlusStageNum()
     {
         int tmpAllStageNum = (nCurChapterNum - 1) * nMaxStageNum + nCurStageNum;
         

@@ -72,7 +72,7 @@ public class IngameUIMng : MonoBehaviour
             Destroy(child.gameObject);
         }
 
-        GameMng.Instance.CheckHintLinst.Clear();
+        GameMng.Instance.CheckHintList.Clear();
 
         // 스테이지 다시 만들기 위해서 알고리즘 부른 블록 체크안된 상태로
         GameObject backGrid = GameObject.Find("MainBackGrid");
@@ -151,7 +151,7 @@ public class IngameUIMng : MonoBehaviour
             Destroy(child.gameObject);
         }
 
-        GameMng.Instance.CheckHintLinst.Clear();
+        GameMng.Instance.CheckHintList.Clear();
 
         // 스테이지 다시 만들기 위해서 알고리즘 부른 블록 체크안된 상태로
         GameObject backGrid = GameObject.Find("MainBackGrid");
@@ -199,7 +199,7 @@ public class IngameUIMng : MonoBehaviour
             Destroy(child.gameObject);
         }
 
-        GameMng.Instance.CheckHintLinst.Clear();
+        GameMng.Instance.CheckHintList.Clear();
 
         // 힌트 카운트 다시 초기화
         m_nHintCnt = 0;
@@ -221,7 +221,7 @@ public class IngameUIMng : MonoBehaviour
             temp2.bIsChecked = false;
         }
 
-        GameMng.Instance.CheckHintLinst.Clear();
+        GameMng.Instance.CheckHintList.Clear();
         GameMng.Instance.CreateStage(false, true);
         _Popup.SetActive(false);
         // Set after CreateStage so that the stage build cannot reset it.
@@ -260,15 +260,15 @@ public class IngameUIMng : MonoBehaviour
 
         // Hints stop once as many have been given as the stage has solved pieces, so the random
         // pick below never runs on an empty list.
-        if (nMaxBlock <= m_nHintCnt || nMaxBlock <= GameMng.Instance.CheckHintLinst.Count)
+        if (nMaxBlock <= m_nHintCnt || nMaxBlock <= GameMng.Instance.CheckHintList.Count)
             return;
 
         List<string> randList = new List<string>();
 
 
         // With no earlier hints every solved piece is a candidate. Otherwise only pieces whose
-        // group number is not yet in CheckHintLinst are collected.
-        if (GameMng.Instance.CheckHintLinst.Count == 0)
+        // group number is not yet in CheckHintList are collected.
+        if (GameMng.Instance.CheckHintList.Count == 0)
         {
             foreach (string strKey in dt.Keys)
             {
@@ -281,10 +281,10 @@ public class IngameUIMng : MonoBehaviour
             {
                 SaveCompleteBlockInfo tempClass = dt[strKey];
 
-                for (int i = 0; i < GameMng.Instance.CheckHintLinst.Count; i++)
+                for (int i = 0; i < GameMng.Instance.CheckHintList.Count; i++)
                 {
                     // 이미 힌트로 나온 블록 그룹은 선택하지 않는다
-                    if (GameMng.Instance.CheckHintLinst.Contains(tempClass.nBlockGroupNum))
+                    if (GameMng.Instance.CheckHintList.Contains(tempClass.nBlockGroupNum))
                         continue;
 
                     // 체크리스트에 없는 키값들을 모으기
@@ -296,8 +296,8 @@ public class IngameUIMng : MonoBehaviour
         int nRandNum = UnityEngine.Random.Range(0, randList.Count);
 
         // The group is recorded before the outline is built, so later hints in this stage exclude
-        // it. CheckHintLinst is cleared only on stage change or restart.
-        GameMng.Instance.CheckHintLinst.Add(dt[randList[nRandNum]].nBlockGroupNum);
+        // it. CheckHintList is cleared only on stage change or restart.
+        GameMng.Instance.CheckHintList.Add(dt[randList[nRandNum]].nBlockGroupNum);
 
 
 

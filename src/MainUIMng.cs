@@ -354,7 +354,7 @@ public class MainUIMng : MonoBehaviour
 
         // The hint list and the hint counter are cleared together, so the next stage starts with
         // no hints used.
-        GameMng.Instance.CheckHintLinst.Clear();
+        GameMng.Instance.CheckHintList.Clear();
         ingameUIMng.m_nHintCnt = 0;
 
         // Pops the in-game entry (2) and shows the screen that was below it, normally stage
@@ -876,7 +876,7 @@ public class MainUIMng : MonoBehaviour
 
         if (!GameMng.Instance.dtMapInfo.ContainsKey(chapterKey))
         {
-            SaveChapterlnfo newData = new SaveChapterlnfo();
+            SaveChapterInfo newData = new SaveChapterInfo();
             newData.dtStage = new Dictionary<string, SaveStageInfo>();
             GameMng.Instance.dtMapInfo.Add(chapterKey, newData);
         }

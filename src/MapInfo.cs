@@ -89,7 +89,7 @@ public class SaveStageInfo
 }
 
 // 챕터 정보
-public class SaveChapterlnfo
+public class SaveChapterInfo
 {
     /// <summary>
     /// Keyed by a stage number string. Every dictionary here stays null until assigned.

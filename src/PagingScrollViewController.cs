@@ -19,7 +19,7 @@ public class PagingScrollViewController : ViewController, IBeginDragHandler, IEn
 	private AnimationCurve m_animationCurve;
 
 	// 마지막으로 맞춘 페이지
-	private int m_prevePageIndex;
+	private int m_prevPageIndex;
 
 	private Rect m_currentViewRect;
 
@@ -59,19 +59,19 @@ public class PagingScrollViewController : ViewController, IBeginDragHandler, IEn
     }
 
 
-    float daltaX = 0;
-    float daltaY = 0;
+    float deltaX = 0;
+    float deltaY = 0;
     public void OnBeginDrag(PointerEventData eventData){
         m_isAnimating = false;
-        daltaX = eventData.delta.x;
-        daltaY = eventData.delta.y;
+        deltaX = eventData.delta.x;
+        deltaY = eventData.delta.y;
     }
     public void OnEndDrag(PointerEventData eventData)
     {
-        float tempDaltaX = daltaX + eventData.delta.x;
-        float tempDaltaY = daltaY + eventData.delta.y;
+        float tempDeltaX = deltaX + eventData.delta.x;
+        float tempDeltaY = deltaY + eventData.delta.y;
 
-        if(Mathf.Abs(tempDaltaX) < Mathf.Abs(tempDaltaY)){
+        if(Mathf.Abs(tempDeltaX) < Mathf.Abs(tempDeltaY)){
             return;
         }
 
@@ -81,7 +81,7 @@ public class PagingScrollViewController : ViewController, IBeginDragHandler, IEn
 
         float offsetPerPage =  -(grid.cellSize.x + grid.spacing.x);
         int currentNumber = Mathf.RoundToInt (CachedScrollRect.content.anchoredPosition.x / offsetPerPage);
-        if (currentNumber == m_prevePageIndex)
+        if (currentNumber == m_prevPageIndex)
         {
             if (Mathf.Abs (eventData.delta.x) >= 4.0f)
             {
@@ -98,7 +98,7 @@ public class PagingScrollViewController : ViewController, IBeginDragHandler, IEn
             currentNumber = grid.transform.childCount - 1;
         }
 
-        m_prevePageIndex = currentNumber;
+        m_prevPageIndex = currentNumber;
 
         float destXPosition = currentNumber * offsetPerPage;
 
@@ -137,7 +137,7 @@ public class PagingScrollViewController : ViewController, IBeginDragHandler, IEn
         UpdateView ();
         CachedScrollRect.StopMovement ();
         m_isAnimating = false;
-        m_prevePageIndex = 0;
+        m_prevPageIndex = 0;
         CachedScrollRect.content.anchoredPosition = new Vector2 (0.0f, CachedScrollRect.content.anchoredPosition.y);
 
         pageControl.SetNumberOfPage (CachedScrollRect.content.childCount);

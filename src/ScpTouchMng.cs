@@ -121,7 +121,7 @@ public class ScpTouchMng : MonoBehaviour
                         var Blockskeleton = child.GetComponent<SkeletonAnimation>();
                         SetBlockTouchSpineAni(Blockskeleton);
                                               
-                        ChangeBlockPrice_ScaleAndPosition(child,nMinFirstX,nMinFirstY);
+                        ChangeBlockPiece_ScaleAndPosition(child,nMinFirstX,nMinFirstY);
                     }
                 }
                 
@@ -146,9 +146,9 @@ public class ScpTouchMng : MonoBehaviour
                 }
 
                 // A lifted group no longer counts as correctly hinted.
-                if(GameMng.Instance.CheckHintLinst.Contains(childBlockinfo.nBlockGroupNum))
+                if(GameMng.Instance.CheckHintList.Contains(childBlockinfo.nBlockGroupNum))
                 {
-                    GameMng.Instance.CheckHintLinst.Remove(childBlockinfo.nBlockGroupNum);
+                    GameMng.Instance.CheckHintList.Remove(childBlockinfo.nBlockGroupNum);
                 }
             }
         }
@@ -314,7 +314,7 @@ public class ScpTouchMng : MonoBehaviour
                     }
                     
                     foreach(Transform child in touchObj.transform.parent.transform)
-                        ChangeBlockPrice_ScaleAndPosition(child, nMinFirstX,nMinFirstY, false);
+                        ChangeBlockPiece_ScaleAndPosition(child, nMinFirstX,nMinFirstY, false);
                     
                     BlockInfo blockinfo = touchObj.transform.parent.GetComponent<BlockInfo>();
                     blockinfo.bIsDeploy = false;
@@ -480,7 +480,7 @@ public class ScpTouchMng : MonoBehaviour
     /// Switches a piece between standby and board cell size, shifting it by the size change times
     /// its cell offset from the group's minimum cell so spacing stays even.
     /// </summary>
-    void ChangeBlockPrice_ScaleAndPosition(Transform child, int nMinFirstX, int nMinFirstY, bool bIsTouch = true)
+    void ChangeBlockPiece_ScaleAndPosition(Transform child, int nMinFirstX, int nMinFirstY, bool bIsTouch = true)
     {
         BlockInfo blockinfo = child.GetComponent<BlockInfo>();
         Vector3 vec = child.transform.position;
@@ -711,8 +711,8 @@ public class ScpTouchMng : MonoBehaviour
 
         if(_nHintMinX == nComblockX && _nHintMinY == nComblockY)
         {
-            if(GameMng.Instance.CheckHintLinst.Contains(_groupBlockInfo.nBlockGroupNum) == false)
-                GameMng.Instance.CheckHintLinst.Add(_groupBlockInfo.nBlockGroupNum);
+            if(GameMng.Instance.CheckHintList.Contains(_groupBlockInfo.nBlockGroupNum) == false)
+                GameMng.Instance.CheckHintList.Add(_groupBlockInfo.nBlockGroupNum);
         }
     }
 
@@ -746,7 +746,7 @@ public class ScpTouchMng : MonoBehaviour
             {
                 // Stages are grouped in blocks of 20: combined stage number 1 to 20 gives group 1,
                 // and 21 gives group 2.
-                int nGrp = ((GameMng.Instance.GetChaprterPlusStageNum() - 1)/20) + 1;
+                int nGrp = ((GameMng.Instance.GetChapterPlusStageNum() - 1)/20) + 1;
                 List<int> tempStageList = UserMng.Instance.GetStageNumByBlockSkinSet(nGrp);
                 
                 

@@ -49,7 +49,7 @@ public class ShopMng : MonoBehaviour
     public void LanguageByShopPrice()
     {
         // Prices go by child order in ShopContent; only the first four children get a price.
-        int nChildCaht = 0;
+        int nChildCnt = 0;
 
         foreach(Transform BlockSkinchild in ShopContent.transform)
         {
@@ -59,16 +59,16 @@ public class ShopMng : MonoBehaviour
             {
                     // 한국어
                 case SystemLanguage.Korean:
-                    if(nChildCaht == 0)
+                    if(nChildCnt == 0)
                         priceText.text = "KRW 2,200";
                     
-                    else if(nChildCaht == 1)
+                    else if(nChildCnt == 1)
                         priceText.text = "KRW 1,100";
                     
-                    else if(nChildCaht == 2)
+                    else if(nChildCnt == 2)
                         priceText.text = "KRW 5,500";
                     
-                    else if(nChildCaht == 3)
+                    else if(nChildCnt == 3)
                         priceText.text = "KRW 11,000";     
                         
                         
@@ -77,22 +77,22 @@ public class ShopMng : MonoBehaviour
                     
                     // 기타(영어)
                 default:
-                    if(nChildCaht == 0)
+                    if(nChildCnt == 0)
                         priceText.text = "$ 1.99";
                     
-                    else if(nChildCaht == 1)
+                    else if(nChildCnt == 1)
                         priceText.text = "$ 0.99";
                     
-                    else if(nChildCaht == 2)
+                    else if(nChildCnt == 2)
                         priceText.text = "$ 4.49";
                     
-                    else if(nChildCaht == 3)
+                    else if(nChildCnt == 3)
                         priceText.text = "$ 8.99";
                     
                 break;
             }
             
-            nChildCaht+=1;
+            nChildCnt+=1;
         }
 
     }

@@ -267,7 +267,7 @@ public class ServicesAndEditorTests : GameTest
         Assert.Equal(JsonMapper.ToObject(before).ToJson(), JsonMapper.ToObject(File.ReadAllText(LevelFile)).ToJson());
 
         // Chapter 1 saved to its own file while chapter 2 is current, and loaded back from it.
-        Dictionary<string, SaveChapterlnfo> map = GameMng.Instance.dtMapInfo;
+        Dictionary<string, SaveChapterInfo> map = GameMng.Instance.dtMapInfo;
         string chapter1 = JsonMapper.ToJson(map["ChapterKey1"]);
         Run("set - GameMng nCurChapterNum 2", "call - DataInOutMng TargetChapterDataSave 1");
         Assert.True(File.Exists(Path.Combine(DataPath, "Resources", "Texts", "ABC1.txt")));
