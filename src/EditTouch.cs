@@ -155,16 +155,16 @@ public class EditTouch : MonoBehaviour {
 					oo.transform.parent = touchObj.transform;
 					oo.transform.tag = "EditBlock";
 
-					BlockInfo sHeroInfo = oo.GetComponent<BlockInfo>();
+					BlockInfo newBlockInfo = oo.GetComponent<BlockInfo>();
 					// The block copies its cell coordinates and group number from the cell, so the
 					// saved data can place it without the cell.
-					sHeroInfo.nBlockCellX = Myinfo.nBlockCellX;
-					sHeroInfo.nBlockCellY = Myinfo.nBlockCellY;
-					sHeroInfo.nBlockGroupNum = nSelectBlockNum;
+					newBlockInfo.nBlockCellX = Myinfo.nBlockCellX;
+					newBlockInfo.nBlockCellY = Myinfo.nBlockCellY;
+					newBlockInfo.nBlockGroupNum = nSelectBlockNum;
 
 					SkeletonAnimation skeletonAnimation = oo.GetComponent<SkeletonAnimation>();
 					skeletonAnimation.skeleton.SetSkin("face_01");
-					sHeroInfo.spineSkinName = "face_01";
+					newBlockInfo.spineSkinName = "face_01";
 
 					// Selections 0 to 11 map to block_01 to block_12. Any other value keeps the
 					// prefab's own animation, which is then recorded below.
@@ -211,7 +211,7 @@ public class EditTouch : MonoBehaviour {
 						break;
 					} 
 
-					sHeroInfo.spineAniName = skeletonAnimation.AnimationName;
+					newBlockInfo.spineAniName = skeletonAnimation.AnimationName;
 
 					}
                 }
@@ -419,14 +419,14 @@ public class EditTouch : MonoBehaviour {
                         oo.transform.parent = touchObj.transform;
                         oo.transform.tag = "EditBlock";
 
-                        BlockInfo sHeroInfo = oo.GetComponent<BlockInfo>();
-                        sHeroInfo.nBlockCellX = Myinfo.nBlockCellX;
-                        sHeroInfo.nBlockCellY = Myinfo.nBlockCellY;
-                        sHeroInfo.nBlockGroupNum = nSelectBlockNum;
+                        BlockInfo newBlockInfo = oo.GetComponent<BlockInfo>();
+                        newBlockInfo.nBlockCellX = Myinfo.nBlockCellX;
+                        newBlockInfo.nBlockCellY = Myinfo.nBlockCellY;
+                        newBlockInfo.nBlockGroupNum = nSelectBlockNum;
 
                         SkeletonAnimation skeletonAnimation = oo.GetComponent<SkeletonAnimation>();
                         skeletonAnimation.skeleton.SetSkin("face_01");
-                        sHeroInfo.spineSkinName = "face_01";
+                        newBlockInfo.spineSkinName = "face_01";
 
                         switch (nSelectBlockNum)
                         {
@@ -471,7 +471,7 @@ public class EditTouch : MonoBehaviour {
                                 break;
                         }
 
-                        sHeroInfo.spineAniName = skeletonAnimation.AnimationName;
+                        newBlockInfo.spineAniName = skeletonAnimation.AnimationName;
                     }
 
                 }

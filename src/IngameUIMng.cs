@@ -460,7 +460,7 @@ public class IngameUIMng : MonoBehaviour
         {
             // The face skin comes from the stage's skin set, looked up with a zero based chapter,
             // so face numbers are shown one based.
-            int nRand = GameMng.Instance.GetBlockSkinSetNum(GameMng.Instance.nCurChapterNum - 1, GameMng.Instance.nCurStageNum);
+            int nBlockSkinSetNum = GameMng.Instance.GetBlockSkinSetNum(GameMng.Instance.nCurChapterNum - 1, GameMng.Instance.nCurStageNum);
             if (_nBlockSkinNum == nChildCnt)
             {
                 child.gameObject.SetActive(true);
@@ -468,7 +468,7 @@ public class IngameUIMng : MonoBehaviour
                 string strKeyIdle = string.Format("block_get_{0:D2}_2", _nBlockSkinNum + 1);
 
                 SkeletonGraphic skeletonGraphic = child.GetComponent<SkeletonGraphic>();
-                string strSkinName2 = string.Format("face_{0:D2}", nRand + 1);
+                string strSkinName2 = string.Format("face_{0:D2}", nBlockSkinSetNum + 1);
                 skeletonGraphic.Skeleton.SetSkin(strSkinName2);
                 skeletonGraphic.AnimationState.SetAnimation(0, strKeyGet, false);
                 skeletonGraphic.AnimationState.AddAnimation(0, strKeyIdle, true, 0.0f);
@@ -495,26 +495,26 @@ public class IngameUIMng : MonoBehaviour
 
         foreach (Transform child in ClearPopup3_BlockSkinObj.transform)
         {
-            int nRand = GameMng.Instance.GetBlockSkinSetNum(GameMng.Instance.nCurChapterNum - 1, GameMng.Instance.nCurStageNum);
+            int nBlockSkinSetNum = GameMng.Instance.GetBlockSkinSetNum(GameMng.Instance.nCurChapterNum - 1, GameMng.Instance.nCurStageNum);
             if (_nBlockSkinNum == nChildCnt)
             {
                 child.gameObject.SetActive(true);
                 string strKeyGet = string.Format("block_get_{0:D2}_3", _nBlockSkinNum + 1);
                 
                 SkeletonGraphic skeletonGraphic = child.GetComponent<SkeletonGraphic>();
-                string strSkinName = string.Format("face_{0:D2}", nRand + 1);
+                string strSkinName = string.Format("face_{0:D2}", nBlockSkinSetNum + 1);
                 skeletonGraphic.Skeleton.SetSkin(strSkinName);
                 skeletonGraphic.AnimationState.SetAnimation(0, strKeyGet, false);
                 nHaveBLockCnt++;
             }
             // 보유중인 블록스킨들은 활성화
-            else if (UserMng.Instance.GetIsRetensiveBlockSkin(nRand, nChildCnt))
+            else if (UserMng.Instance.GetIsRetensiveBlockSkin(nBlockSkinSetNum, nChildCnt))
             {
                 child.gameObject.SetActive(true);
                 string strKeyIdle = string.Format("block_get_{0:D2}_idle", nChildCnt + 1);
 
                 SkeletonGraphic skeletonGraphic = child.GetComponent<SkeletonGraphic>();
-                string strSkinName = string.Format("face_{0:D2}", nRand + 1);
+                string strSkinName = string.Format("face_{0:D2}", nBlockSkinSetNum + 1);
                 skeletonGraphic.Skeleton.SetSkin(strSkinName);
                 skeletonGraphic.AnimationState.SetAnimation(0, strKeyIdle, false);
 
@@ -553,13 +553,13 @@ public class IngameUIMng : MonoBehaviour
         // 블록정보 세팅
         foreach (Transform child in ClearPopup4.transform.Find("BlockSkin").transform)
         {
-            int nRand = GameMng.Instance.GetBlockSkinSetNum(GameMng.Instance.nCurChapterNum - 1, GameMng.Instance.nCurStageNum);
+            int nBlockSkinSetNum = GameMng.Instance.GetBlockSkinSetNum(GameMng.Instance.nCurChapterNum - 1, GameMng.Instance.nCurStageNum);
             
             child.gameObject.SetActive(true);
             string strKeyIdle = string.Format("block_get_{0:D2}_idle", nChildCnt + 1);
                 
             SkeletonGraphic skeletonGraphic = child.GetComponent<SkeletonGraphic>();
-            string strSkinName = string.Format("face_{0:D2}", nRand + 1);
+            string strSkinName = string.Format("face_{0:D2}", nBlockSkinSetNum + 1);
             skeletonGraphic.Skeleton.SetSkin(strSkinName);
             skeletonGraphic.AnimationState.SetAnimation(0, strKeyIdle, false);
             
