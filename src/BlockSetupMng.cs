@@ -226,9 +226,7 @@ public class BlockSetupMng : MonoBehaviour
 
         if (m_SelectBlockSetObj.transform.parent.gameObject.active == false) return;
 
-        string strFaceName = string.Format("face_{0:D2}",_nSkinNum);
-
-        // The skin number is saved directly; the face name built above is not used.
+        // The skin number is saved directly.
         UserMng.Instance.m_nUserBlockSkin = _nSkinNum;
         UserMng.Instance.BlockSkinSetNumSave();
     }

@@ -190,8 +190,6 @@ public class CustomGrid : MonoBehaviour
             {
                 for (int i = 0; i < Cell_WidthCnt; i++)
                 {
-                    float LX = (Cell_WidthCnt / 2 * Cell_WidthSize);
-                    float LY = (Cell_HeightCnt / 2 * Cell_HeightSize);                
                     Vector3 newPos = new Vector3((i * Cell_WidthSize), (j * Cell_HeightSize), 0);                
                     GridCell[j, i] = Instantiate(prefab, newPos, Quaternion.identity) as GameObject;
 
@@ -444,9 +442,6 @@ public class CustomGrid : MonoBehaviour
             {
                 for (int i = 0; i < Cell_WidthCnt; i++)
                 {
-                    float LX = (Cell_WidthCnt / 2 * Cell_WidthSize);
-                    float LY = (Cell_HeightCnt / 2 * Cell_HeightSize);
-
                     Vector3 newPos;
                     if(bIsIngame)
                         newPos = new Vector3((i * Cell_WidthSize), (j * Cell_HeightSize) + GameMng.Instance.GetDeployGridScaleByAdViewPosy(Cell_HeightSize), 0);
@@ -516,13 +511,11 @@ public class CustomGrid : MonoBehaviour
             GameObject deployGrid = GameObject.Find("StandbyGrid");
 
             // Destroy is deferred to the end of the frame, so iterating the live child list here
-            // is safe, and childCount below still counts the children just marked.
+            // is safe.
             foreach (Transform child in bgGrid.transform)
             {
                 Destroy(child.gameObject);
             }
-
-            int childCnt = bgGrid.transform.childCount;
 
             foreach (Transform child in deployGrid.transform)
             {

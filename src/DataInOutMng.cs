@@ -78,10 +78,8 @@ public class DataInOutMng {
 		ObjStandByGrid = GameObject.Find("StandbyGrid") ;
 		scrStandbyGrid = ObjStandByGrid.GetComponent<CustomGrid>();
 
-		int chapterCnt = jsonData.Count;
 		for(int nChapter = 0; nChapter < jsonData.Count; nChapter++)
 		{
-			int stageCnt = jsonData[nChapter].Count;
 			for(int nStage = 0; nStage < jsonData[nChapter].Count; nStage++)
 			{
 				// Stage keys start at StageKey1, while the inner lookups index the same stage by
@@ -205,7 +203,6 @@ public class DataInOutMng {
 					GameMng.Instance.dtMapInfo[chapterKey].dtStage.Add(stageKey, ssiInfo);
 					
 					
-					int stgCnt = jsonData[chapterKey]["dtStage"][stageKey].Count;
 					
 					// 그리드 셀 입력
 					GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].fMainGridCellSizeX = (double)jsonData[chapterKey]["dtStage"][stageKey]["fMainGridCellSizeX"];
@@ -274,7 +271,6 @@ public class DataInOutMng {
 
 							sbInfo.ltBlockPirece = new List<SaveBlockPiece>();
 							
-							int pcPointCnt = jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"].Count;
 							
 							for(int nBlockPointCnt = 0; nBlockPointCnt < jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"].Count; nBlockPointCnt++)
 							{
@@ -377,7 +373,6 @@ public class DataInOutMng {
 			
 			GameMng.Instance.dtMapInfo[chapterKey].dtStage.Add(stageKey, ssiInfo);
 			
-			int stgCnt = jsonData["dtStage"][stageKey].Count;
 			
 			// 그리드 셀 입력
 			GameMng.Instance.dtMapInfo[chapterKey].dtStage[stageKey].fMainGridCellSizeX = (double)jsonData["dtStage"][stageKey]["fMainGridCellSizeX"];
@@ -439,7 +434,6 @@ public class DataInOutMng {
 
 				sbInfo.ltBlockPirece = new List<SaveBlockPiece>();
 				
-				int pcPointCnt = jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"].Count;
 				
 				for(int nBlockPointCnt = 0; nBlockPointCnt < jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"].Count; nBlockPointCnt++)
 				{

@@ -278,7 +278,6 @@ public class EditUIMng : MonoBehaviour {
 			}
 		}
 		
-		int nDbIndex = 0;
 		string curChapterKey = "ChapterKey" + GameMng.Instance.nCurChapterNum;
 		string curStageKey = "StageKey" + GameMng.Instance.nCurStageNum;
 		// The chapter and stage entries must already exist. onClickDataSave creates them, but this
@@ -309,7 +308,6 @@ public class EditUIMng : MonoBehaviour {
 		
 			GameMng.Instance.dtMapInfo[curChapterKey].dtStage[curStageKey].dtCompleteBlock.Add(cbgName, newCbi);
 
-			int ndpCnt = 0;
 			// 이미 배치 되어있으면 해당 데이터
 			GameMng.Instance.dtMapInfo[curChapterKey].dtStage[curStageKey].dtCompleteBlock[cbgName].ltBlockPirece.Clear();
 			
@@ -318,8 +316,6 @@ public class EditUIMng : MonoBehaviour {
 				BlockInfo iterbk = iter2.GetComponent<BlockInfo>();
 
 				SaveBlockPiece newCbp = new SaveBlockPiece();
-				string cbpName = "BlockPiece" + ndpCnt;
-
 				newCbp.nPointX = iterbk.nBlockCellX;
 				newCbp.nPointY = iterbk.nBlockCellY;
 				newCbp.BlockGroupNum = iterbk.nBlockGroupNum;
@@ -327,11 +323,7 @@ public class EditUIMng : MonoBehaviour {
 				newCbp.aniName = iterbk.spineAniName;
 
 				GameMng.Instance.dtMapInfo[curChapterKey].dtStage[curStageKey].dtCompleteBlock[cbgName].ltBlockPirece.Add(newCbp);
-
-				ndpCnt++;
 			}
-
-			nDbIndex++;
 		}
 
 	}
@@ -412,9 +404,8 @@ public class EditUIMng : MonoBehaviour {
 
 		Dictionary<string, SaveBlock> refDatat = GameMng.Instance.dtMapInfo[curChapterKey].dtStage[curStageKey].dtBlock;
 
-		foreach (string it in dt.Keys)
+		foreach (string bkey in dt.Keys)
 		{
-			string bkey = it;
 			if (dt.ContainsKey(bkey))
 			{
 				GameObject block = dt[bkey];

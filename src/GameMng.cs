@@ -212,12 +212,12 @@ public class GameMng
             {
                 // This key must match the "ComGroupBlock" + group number format used when
                 // completed blocks are saved.
-                string strBlockLkey = "ComGroupBlock" + blockInfo.nBlockGroupNum;
-                if (stageInfo.dtCompleteBlock.ContainsKey(strBlockLkey) == true)
+                string strBlockKey = "ComGroupBlock" + blockInfo.nBlockGroupNum;
+                if (stageInfo.dtCompleteBlock.ContainsKey(strBlockKey) == true)
                 {
                     // Only blocks that have a completed entry add to the count. Blocks without one
                     // count as zero pieces.
-                    nBlockCnt += stageInfo.dtCompleteBlock[strBlockLkey].ltBlockPirece.Count;    
+                    nBlockCnt += stageInfo.dtCompleteBlock[strBlockKey].ltBlockPirece.Count;    
                 }
             }
         }
@@ -285,13 +285,9 @@ public class GameMng
         MainGrid.CreateDataGrid(true, true, _bIsRestart, false);
         DeployGrid.CreateDataGrid(true, false);
 
-        int nBlockSetNum = 0;
-
         // Each saved block becomes an empty parent under BlockMng, with its pieces as children.
-        foreach (string strBlockLkey in stageInfo.dtBlock.Keys)
+        foreach (string strKeyValue in stageInfo.dtBlock.Keys)
         {
-            string strKeyValue = strBlockLkey;
-
             GameObject obCurBlock = new GameObject();
             obCurBlock.transform.parent = BlockMng.transform;
 
@@ -472,7 +468,6 @@ public class GameMng
             // grid.
             puzzleBlockInfo.vecFirstPos = tmpPos;
 
-            nBlockSetNum++;
         }
 
         // The hint-count label is found by a fixed hierarchy path, IngameUI/bt2/HintCntText.
@@ -548,10 +543,8 @@ public class GameMng
         mainGridData.fMainGridAddPositionY = (float)stageInfo.fMainGridAddPositionY;
 
 
-        foreach (string blockkey in stageInfo.dtBlock.Keys)
+        foreach (string strKeyValue in stageInfo.dtBlock.Keys)
         {
-            string strKeyValue = blockkey;
-
             GameObject obCurBlock = new GameObject();
             obCurBlock.transform.parent = BlockMng.transform;
 
@@ -637,10 +630,8 @@ public class GameMng
         }
 
         // Each completed group is rebuilt on the main grid at its saved cells.
-        foreach (string key in stageInfo.dtCompleteBlock.Keys)
+        foreach (string strKeyValue in stageInfo.dtCompleteBlock.Keys)
         {
-            string strKeyValue = key;
-
             GameObject obCompleteBlock = new GameObject();
             obCompleteBlock.transform.parent = BlockMng.transform;
 

@@ -395,10 +395,7 @@ public class IngameUIMng : MonoBehaviour
 
         Dictionary<string, SaveCompleteBlockInfo> dt = GameMng.Instance.dtMapInfo[strCurChapter].dtStage[strCurStage].dtCompleteBlock;
 
-        string strTemp = strKey;
-
-        
-        SaveCompleteBlockInfo tempClass = dt[strTemp];
+        SaveCompleteBlockInfo tempClass = dt[strKey];
 
 
 
@@ -452,9 +449,6 @@ public class IngameUIMng : MonoBehaviour
     public void BlockSkinDirection1(int _nBlockSkinNum)
     {
         int nChildCnt = 0;
-        // This is the overall stage number across chapters. For example, with nMaxStageNum 30,
-        // chapter 2 stage 5 gives (2 - 1) * 30 + 5 = 35.
-        int nNowStage = (GameMng.Instance.nCurChapterNum - 1) * GameMng.Instance.nMaxStageNum + GameMng.Instance.nCurStageNum;
 
         foreach (Transform child in ClearPopup3_BlockSkinObj.transform)
         {
@@ -490,7 +484,6 @@ public class IngameUIMng : MonoBehaviour
     public void BlockSkinDirection(int _nBlockSkinNum)
     {
         int nChildCnt = 0;
-        int nNowStage = (GameMng.Instance.nCurChapterNum - 1) * GameMng.Instance.nMaxStageNum + GameMng.Instance.nCurStageNum;
         int nHaveBLockCnt = 0;
 
         foreach (Transform child in ClearPopup3_BlockSkinObj.transform)

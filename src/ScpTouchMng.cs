@@ -157,11 +157,6 @@ public class ScpTouchMng : MonoBehaviour
         {
             if(touchObj)
             {
-                CustomGrid customGrid = MainBackGrid.GetComponent<CustomGrid>();
-                
-                float CellHalfSizW = customGrid.Cell_WidthSize/2;
-                float CellHalfSizH = customGrid.Cell_HeightSize/2;
-                
                 bIsBlock_All_In = false;
                 bool bIsOverlapGroupBlock = false;
 
@@ -169,9 +164,6 @@ public class ScpTouchMng : MonoBehaviour
                 // the top-left covered cell.
                 int nComplitBlockPosX = MainBackGrid.Cell_WidthCnt;
                 int nComplitBlockPosY = MainBackGrid.Cell_HeightCnt;
-
-                int nOriginBackX = MainBackGrid.Cell_WidthCnt;
-                int nOriginBackY = MainBackGrid.Cell_HeightCnt;
 
                 foreach(Transform GroupBlockChild in touchObj.transform.parent.transform)
                 {
@@ -273,7 +265,7 @@ public class ScpTouchMng : MonoBehaviour
                     SoundMngSct.inst.ShotSound(2);
 
                     // Snaps the group to the top-left covered cell; GridCell is indexed [y, x].
-                    Vector3 BlockPos = customGrid.GridCell[nComplitBlockPosY,nComplitBlockPosX].transform.position;
+                    Vector3 BlockPos = MainBackGrid.GridCell[nComplitBlockPosY,nComplitBlockPosX].transform.position;
                     GameObject DeployGrid = GameObject.Find("StandbyGrid");
                     CustomGrid standbyCellsct = DeployGrid.GetComponent<CustomGrid>();
                     // Removes the same vertical offset that is added while dragging, so the
@@ -531,10 +523,8 @@ public class ScpTouchMng : MonoBehaviour
         if(MainCellActive == false)
             return false;
         
-        CustomGrid customGrid = MainBackGrid.GetComponent<CustomGrid>();
-        
-        float CellHalfSizW = customGrid.Cell_WidthSize/2;
-        float CellHalfSizH = customGrid.Cell_HeightSize/2;
+        float CellHalfSizW = MainBackGrid.Cell_WidthSize/2;
+        float CellHalfSizH = MainBackGrid.Cell_HeightSize/2;
         
         if(_vecBlockPos.x > _vecMainCellPos.x  - CellHalfSizW && _vecBlockPos.y > _vecMainCellPos.y - CellHalfSizH
         && _vecBlockPos.x < _vecMainCellPos.x + CellHalfSizW && _vecBlockPos.y < _vecMainCellPos.y + CellHalfSizH)
@@ -551,8 +541,6 @@ public class ScpTouchMng : MonoBehaviour
     /// </summary>
     bool PuzzelGroupBlock_MainGridCheck()
     {
-        CustomGrid customGrid = MainBackGrid.GetComponent<CustomGrid>();
-
         int nGroupOverlapCnt = 0;
         foreach(Transform child in MainBackGrid.transform)
         {

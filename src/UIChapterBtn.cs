@@ -17,7 +17,6 @@ public class UIChapterBtn : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        short temp = 0;
     }
 
     // Update is called once per frame

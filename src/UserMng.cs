@@ -86,8 +86,7 @@ public class UserMng : MonoBehaviour
 	{
 		// Creates an empty list for an unknown set, so this never returns null. The returned list
 		// is the live one, and changes to it change the held skins.
-		int i = _nBlockSetNum;
-   		string strHeadSkinSetKey = "BlockSet" + i;
+   		string strHeadSkinSetKey = "BlockSet" + _nBlockSetNum;
 		if( m_dicBlockSkin.ContainsKey( strHeadSkinSetKey ) )
 		{
 		}
@@ -552,10 +551,8 @@ public class UserMng : MonoBehaviour
 	{
 		int nAllClearCount = 0;
 
-		foreach(string curKey in m_dicClearStar.Keys)
+		foreach(string strVKeyChapter in m_dicClearStar.Keys)
 		{
-			string strVKeyChapter = curKey;
-
 			for( int i=0; i<m_dicClearStar[strVKeyChapter].Count; i++ ) 
 			{
 				string strVKeyStage = "UserStageKey" + ( i+1 );
@@ -579,8 +576,6 @@ public class UserMng : MonoBehaviour
 		// Checks only the in-memory lists; an unknown set returns false.
 		if( m_dicBlockSkin.ContainsKey( strHeadSkinSetKey ) )
 		{
-			string strBlockNumIndex = "Block" + _nBlockSkinNum;
-
 			if( m_dicBlockSkin[strHeadSkinSetKey].Contains( _nBlockSkinNum ) )
 			{
 				return true;
