@@ -132,7 +132,7 @@ public class CustomGrid : MonoBehaviour
                     float LY = worldScreenHeight - (Cell_HeightCnt / 2 * Cell_HeightSize);
 
                     Vector3 newPos = new Vector3(LX + (i * Cell_WidthSize) + addPosX, LY + (j * Cell_HeightSize), 0);
-                    GridCell[j, i] = Instantiate(prefab, newPos, Quaternion.identity) as GameObject;
+                    GridCell[j, i] = Instantiate(prefab, newPos, Quaternion.identity);
 
                     GridCell[j, i].transform.parent = transform;
 
@@ -191,7 +191,7 @@ public class CustomGrid : MonoBehaviour
                 for (int i = 0; i < Cell_WidthCnt; i++)
                 {
                     Vector3 newPos = new Vector3((i * Cell_WidthSize), (j * Cell_HeightSize), 0);                
-                    GridCell[j, i] = Instantiate(prefab, newPos, Quaternion.identity) as GameObject;
+                    GridCell[j, i] = Instantiate(prefab, newPos, Quaternion.identity);
 
                     GridCell[j, i].transform.parent = transform;
 
@@ -299,7 +299,7 @@ public class CustomGrid : MonoBehaviour
                     float LY = worldScreenHeight - (Cell_HeightCnt / 2 * Cell_HeightSize);
 
                     Vector3 newPos = new Vector3(LX + (i * Cell_WidthSize) + addPosX, LY + (j * Cell_HeightSize), 0);
-                    GridCell[j, i] = Instantiate(prefab, newPos, Quaternion.identity) as GameObject;
+                    GridCell[j, i] = Instantiate(prefab, newPos, Quaternion.identity);
 
                     GridCell[j, i].transform.parent = go.transform;
 
@@ -451,9 +451,9 @@ public class CustomGrid : MonoBehaviour
                     // The play scene uses its own standby prefab. The editor reuses the main cell
                     // prefab.
                     if(bIsIngame)
-                        GridCell[j, i] = Instantiate(IngameDeployPrefab, newPos, Quaternion.identity) as GameObject;
+                        GridCell[j, i] = Instantiate(IngameDeployPrefab, newPos, Quaternion.identity);
                     else
-                        GridCell[j, i] = Instantiate(prefab, newPos, Quaternion.identity) as GameObject;
+                        GridCell[j, i] = Instantiate(prefab, newPos, Quaternion.identity);
 
                     GridCell[j, i].transform.parent = deployGrid.transform;
 

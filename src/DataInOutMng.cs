@@ -115,7 +115,7 @@ public class DataInOutMng {
 								// standby-grid cell, indexed [Y, X], and then parented to the
 								// block object.
 								GameObject blockPiece = 
-									(GameObject)Object.Instantiate(gameBlockMng.prefabSpine, 
+									Object.Instantiate(gameBlockMng.prefabSpine, 
 								                               scrStandbyGrid.GridCell[yyy, xx].transform.position, 
 								                               Quaternion.identity) ;
 								blockPiece.transform.parent = blcokgo.transform;

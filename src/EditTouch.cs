@@ -293,7 +293,7 @@ public class EditTouch : MonoBehaviour {
                 if(bIsDeployMode)
 				{
 					Vector2 v2 = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                    Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(v2);
+                    Vector2 mousePos = Camera.main.ScreenToWorldPoint(v2);
 					// The group follows the pointer at a fixed depth of -2 while it is dragged.
 					Vector3 result = new Vector3(mousePos.x, mousePos.y, -2);
 					touchObj.transform.parent.transform.position = result;

@@ -105,7 +105,7 @@ public class GameBlockMng : MonoBehaviour
             // all three together.
             objBlockGroup01.AddComponent<PuzzleBluckInfo>();
             objBlockGroup01.transform.position = new Vector3(1.0f, 0.5f, 1.0f);
-            PuzzleBluckInfo ps01 = (PuzzleBluckInfo)objBlockGroup01.GetComponent<PuzzleBluckInfo>();
+            PuzzleBluckInfo ps01 = objBlockGroup01.GetComponent<PuzzleBluckInfo>();
 
             // vecFirstPos keeps the world position right after placement. Groups 01 and 02 differ
             // only in x, 1.0 against 2.0.
@@ -160,7 +160,7 @@ public class GameBlockMng : MonoBehaviour
 
             objBlockGroup02.AddComponent<PuzzleBluckInfo>();
             objBlockGroup02.transform.position = new Vector3(2.0f, 0.5f, 1.0f);
-            PuzzleBluckInfo ps02 = (PuzzleBluckInfo)objBlockGroup02.GetComponent<PuzzleBluckInfo>();
+            PuzzleBluckInfo ps02 = objBlockGroup02.GetComponent<PuzzleBluckInfo>();
 
             ps02.vecFirstPos = objBlockGroup02.transform.position;
         }
@@ -222,7 +222,7 @@ public class GameBlockMng : MonoBehaviour
 
             objBlockGroup01.AddComponent<PuzzleBluckInfo>();
             objBlockGroup01.transform.position = new Vector3(1.0f, 0.5f, 1.0f);
-            PuzzleBluckInfo ps01 = (PuzzleBluckInfo)objBlockGroup01.GetComponent<PuzzleBluckInfo>();
+            PuzzleBluckInfo ps01 = objBlockGroup01.GetComponent<PuzzleBluckInfo>();
 
             ps01.vecFirstPos = objBlockGroup01.transform.position;
 
@@ -278,7 +278,7 @@ public class GameBlockMng : MonoBehaviour
 
             objBlockGroup02.AddComponent<PuzzleBluckInfo>();
             objBlockGroup02.transform.position = new Vector3(2.0f, 0.5f, 1.0f);
-            PuzzleBluckInfo ps02 = (PuzzleBluckInfo)objBlockGroup02.GetComponent<PuzzleBluckInfo>();
+            PuzzleBluckInfo ps02 = objBlockGroup02.GetComponent<PuzzleBluckInfo>();
 
             ps02.vecFirstPos = objBlockGroup02.transform.position;
 
@@ -332,7 +332,7 @@ public class GameBlockMng : MonoBehaviour
             // Each further group moves one unit along x, up to x = 4 for group 04. The standby
             // spacing is fixed and does not follow the cell size.
             objBlockGroup03.transform.position = new Vector3(3.0f, 0.5f, 1.0f);
-            PuzzleBluckInfo ps03 = (PuzzleBluckInfo)objBlockGroup03.GetComponent<PuzzleBluckInfo>();
+            PuzzleBluckInfo ps03 = objBlockGroup03.GetComponent<PuzzleBluckInfo>();
 
             ps03.vecFirstPos = objBlockGroup03.transform.position;
 
@@ -384,7 +384,7 @@ public class GameBlockMng : MonoBehaviour
 
             objBlockGroup04.AddComponent<PuzzleBluckInfo>();
             objBlockGroup04.transform.position = new Vector3(4.0f, 0.5f, 1.0f);
-            PuzzleBluckInfo ps04 = (PuzzleBluckInfo)objBlockGroup04.GetComponent<PuzzleBluckInfo>();
+            PuzzleBluckInfo ps04 = objBlockGroup04.GetComponent<PuzzleBluckInfo>();
 
             ps04.vecFirstPos = objBlockGroup04.transform.position;
         }

@@ -38,7 +38,7 @@ public class UI_QuestController : MonoBehaviour {
 		int max_i = QuestDataMng.Instance.LstQuestdata.Count;
 		for(i = 0;i<max_i;i++)
 		{
-			GameObject ObjQuestCell = GameObject.Instantiate(QuestCellPrefab, Vector3.zero,Quaternion.identity) as GameObject;
+			GameObject ObjQuestCell = GameObject.Instantiate(QuestCellPrefab, Vector3.zero,Quaternion.identity);
 			ObjQuestCell.transform.parent = QuestLayerContent.transform;
 			ObjQuestCell.transform.localPosition = new Vector3(360,  400- i*300,0);
 
