@@ -54,7 +54,7 @@ public class AdjustDataMng : MonoBehaviour
 
         string strToken = string.Empty;
 
-        int nIndex = (_nChapter - 1) * 100 + (_nStage - 1);
+        int nIndex = (_nChapter - 1) * GameMng.Instance.nMaxStageNum + (_nStage - 1);
 
         strToken = LstAdjustdata[nIndex]["AppEventToken"].ToString();
 

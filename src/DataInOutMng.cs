@@ -188,7 +188,7 @@ public class DataInOutMng {
 
 				// Stage keys are tried from StageKey1 to StageKey100. Keys that are missing are
 				// skipped, and stages numbered above 100 are never read.
-				for(int i = 0; i < 100; i++)
+				for(int i = 0; i < GameMng.Instance.nMaxStageNum; i++)
 				{
 					string stageKey = "StageKey" + (i+1);
 					
@@ -357,7 +357,7 @@ public class DataInOutMng {
 		
 		// Stage keys are tried from StageKey1 to StageKey100, as DataLoad2 does, and missing ones
 		// are skipped.
-		for(int nStage = 0; nStage < 100; nStage++) // 스테이지당 숫자
+		for(int nStage = 0; nStage < GameMng.Instance.nMaxStageNum; nStage++) // 스테이지당 숫자
 		{
 			string stageKey = "StageKey" + (nStage+1);
 			

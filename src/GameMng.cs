@@ -933,7 +933,7 @@ public class GameMng
 
         if ( nFirstBlockNum > 20)
         {
-            nRtnClearStageNum = 12;
+            nRtnClearStageNum = nMaxBlockCnt;
         }
         else if (nFirstBlockNum >= 18)
         {
@@ -980,7 +980,7 @@ public class GameMng
             nRtnClearStageNum = 1;
         }
 
-        nRtnClearStageNum += (_nClearStageCnt / 20) * 12;
+        nRtnClearStageNum += (_nClearStageCnt / 20) * nMaxBlockCnt;
 
         return nRtnClearStageNum;
     }

@@ -65,7 +65,7 @@ public class MainUIMng : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        linkedLayerDepth.AddLast(0);
+        linkedLayerDepth.AddLast((int)LayerNum.eLayerNum_MenuLayer);
 
         GameMng.Instance.GameMngInit();
 
@@ -120,10 +120,10 @@ public class MainUIMng : MonoBehaviour
 
         // linkedLayerDepth is a stack of screen ids that always keeps the 0 pushed in Start at its
         // bottom. Popping is allowed only above it, so Last never becomes null here.
-        if (linkedLayerDepth.Last.Value != 0)
+        if (linkedLayerDepth.Last.Value != (int)LayerNum.eLayerNum_MenuLayer)
         {
             //여기에서 Edit 모드에서 생성해 놓은 블럭을 전부 파괴시켜 준다.
-            if (bIsEditMode && linkedLayerDepth.Last.Value == 2)
+            if (bIsEditMode && linkedLayerDepth.Last.Value == (int)LayerNum.eLayerNum_GameLayer)
             {
                 // 메인 부모 Object를 가져온다
                 GameObject objParent = EditLayer.transform.Find("EditMainBackGrid").gameObject;
@@ -158,14 +158,14 @@ public class MainUIMng : MonoBehaviour
                     Destroy(blockMngSkin.gameObject);
                 }
             }
-            else if (!bIsEditMode && linkedLayerDepth.Last.Value == 1) {
+            else if (!bIsEditMode && linkedLayerDepth.Last.Value == (int)LayerNum.eLayerNum_IngameChapter) {
                 if (ExitPopup.activeSelf) {
                     ExitPopup.SetActive(false);
                     return;
                 }
             }
             //인게임 뒤로가기 했을때
-            else if (!bIsEditMode && linkedLayerDepth.Last.Value == 2)
+            else if (!bIsEditMode && linkedLayerDepth.Last.Value == (int)LayerNum.eLayerNum_GameLayer)
             {
                 // During play, each branch below returns, so in-game back never pops the stack.
                 // Leaving play goes through onIngameExit instead. The checks run in priority
@@ -226,7 +226,7 @@ public class MainUIMng : MonoBehaviour
                 }
             }
 
-            else if (linkedLayerDepth.Last.Value == 5)
+            else if (linkedLayerDepth.Last.Value == (int)LayerNum.eLayerNum_Option)
             {
                 onClickOptionExit();
             }
@@ -371,7 +371,7 @@ public class MainUIMng : MonoBehaviour
     /// </summary>
     public void onChangeBtn(int _nTargetID)
     {
-        if (_nTargetID == 3)
+        if (_nTargetID == (int)LayerNum.eLayerNum_Levellayer)
         {
             if (CheckIsStageOpen())
             {
@@ -396,7 +396,7 @@ public class MainUIMng : MonoBehaviour
         //2 = IngameLayer
         switch (_nTargetID)
         {
-            case 0: //타이틀 화면으로 가는 경우
+            case (int)LayerNum.eLayerNum_MenuLayer: //타이틀 화면으로 가는 경우
                 SoundMngSct.inst.ShotSound(0);
                 bIsEditMode = false;
                 MenuLayer.SetActive(true);
@@ -416,7 +416,7 @@ public class MainUIMng : MonoBehaviour
                 PageTitleText.gameObject.SetActive(false);
                 break;
 
-            case 1: //챕터 레이어로 가는 경우
+            case (int)LayerNum.eLayerNum_IngameChapter: //챕터 레이어로 가는 경우
                 SoundMngSct.inst.ShotSound(0);
                 bIsEditMode = false;
                 MenuLayer.SetActive(false);
@@ -457,7 +457,7 @@ public class MainUIMng : MonoBehaviour
                 }
                 break;
 
-            case 2: //인 게임 레이어로 가는 경우
+            case (int)LayerNum.eLayerNum_GameLayer: //인 게임 레이어로 가는 경우
                 SoundMngSct.inst.ShotSound(0);
                 // In edit mode, id 2 shows the editor layers instead of the play layers, and it
                 // starts the editor touch handler outside deploy mode.
@@ -494,7 +494,7 @@ public class MainUIMng : MonoBehaviour
                 PageTitleText.gameObject.SetActive(false);
                 break;
 
-            case 3: //스테이지선택화면으로 가는 경우
+            case (int)LayerNum.eLayerNum_Levellayer: //스테이지선택화면으로 가는 경우
                 // A locked chapter shows the lock popup and returns before any layer changes, so
                 // the current screen stays visible behind it.
                 if (!CheckIsStageOpen()) {
@@ -552,7 +552,7 @@ public class MainUIMng : MonoBehaviour
 
                 break;
 
-            case 4: //에딧 모드로 변경하는 경우
+            case (int)LayerNum.eLayerNum_EditChapter: //에딧 모드로 변경하는 경우
                 SoundMngSct.inst.ShotSound(0);
                 // Edit mode reuses the chapter layer for choosing a map. The flag set here changes
                 // how changeLayer(2), onClickStageBtn and back behave until case 0 or 1 clears it.
@@ -577,7 +577,7 @@ public class MainUIMng : MonoBehaviour
                 RefChapterProgress();
                 break;
 
-            case 5: //옵션 팝업이 생기는 경우
+            case (int)LayerNum.eLayerNum_Option: //옵션 팝업이 생기는 경우
                 SoundMngSct.inst.ShotSound(7);
                 // The option popup is toggled, then its sound buttons are set to the saved
                 // settings.
@@ -585,7 +585,7 @@ public class MainUIMng : MonoBehaviour
                 onClickOptionBtn();
                 break;
 
-            case 7: // 블럭 스킨 적용 화면으로 가는 경우
+            case (int)LayerNum.eLayerNum_BlockSetup: // 블럭 스킨 적용 화면으로 가는 경우
                 BlockSetupLayer.SetActive(true);
                 BackBtn.SetActive(true);
                 StageStar.SetActive(true);
@@ -606,7 +606,7 @@ public class MainUIMng : MonoBehaviour
                 blockSetupMng.InitBlockSetupLayer();
                 break;
 
-            case 8: // 퀘스트 선택 화면
+            case (int)LayerNum.eLayerNum_QuestLayer: // 퀘스트 선택 화면
                 QuestLayer.SetActive(true);
                 BackBtn.SetActive(true);
                 BlockSetupLayer.SetActive(false);
@@ -626,7 +626,7 @@ public class MainUIMng : MonoBehaviour
 
                 UI_QuestController.Instance.Init_QuestLayer();
                 break;
-            case 9: //Shop 화면
+            case (int)LayerNum.eLayerNum_ShopLayer: //Shop 화면
                 ShopLayer.SetActive(true);
                 BackBtn.SetActive(true);
 
@@ -1193,9 +1193,9 @@ public class MainUIMng : MonoBehaviour
                 int nCLCnt = UserMng.Instance.GetClearLastStagePlus1(nCurrentChapter);
                 // Stage 100 is handled apart. It opens only when the next stage to play equals
                 // 100, and it always uses the plain open face.
-                if (i == 100)
+                if (i == GameMng.Instance.nMaxStageNum)
                 {
-                    if (nCLCnt == 100)
+                    if (nCLCnt == GameMng.Instance.nMaxStageNum)
                     {
                         btn.interactable = true;
                         btnInfo.transform.Find("Open").gameObject.SetActive(true);
@@ -1427,7 +1427,7 @@ public class MainUIMng : MonoBehaviour
     public void onClickGoChapter() {
         onIngameExit();
         onBackBtn();
-        onChangeBtn(3);
+        onChangeBtn((int)LayerNum.eLayerNum_Levellayer);
 
         linkedLayerDepth.RemoveLast();
         linkedLayerDepth.RemoveLast();

@@ -261,17 +261,17 @@ public class UserMng : MonoBehaviour
 	{
 		// A chapter has 100 stages and a set has 20. Example: i=1, j=0 gives stage 101, which is
 		// set (100/20)+1 = 6.
-		int nStageNum = i * 100 + j + 1;
+		int nStageNum = i * GameMng.Instance.nMaxStageNum + j + 1;
 
 		int nBlockSetNum = ( nStageNum - 1 ) / 20 + 1;
 		List<int> listHoldBlock = GetStageNumByBlockSkinSet( nBlockSetNum );
 
 		// Picks a random block from 0 to 11 that is not held yet. Callers must make sure fewer
 		// than 12 are held, otherwise the array is empty.
-		int nRandStageCnt = 12 - listHoldBlock.Count;
+		int nRandStageCnt = GameMng.Instance.nMaxBlockCnt - listHoldBlock.Count;
 		int[] nRandNewBlock = new int[nRandStageCnt];
 		int nRandNewBlockCnt = 0;
-		for( int k=0; k<12; k++ ) 
+		for( int k=0; k<GameMng.Instance.nMaxBlockCnt; k++ ) 
 		{
 			if( nRandNewBlockCnt >= nRandStageCnt )
 			{
@@ -291,7 +291,7 @@ public class UserMng : MonoBehaviour
 
 	void SkinBlockGive2(int i, int j)
 	{
-		int nStageNum = i * 100 + j + 1;
+		int nStageNum = i * GameMng.Instance.nMaxStageNum + j + 1;
 
 		int nBlockSetNum = ( nStageNum - 1 ) / 20 + 1;
 		string strHeadSkinSetKey = "BlockSet" + nBlockSetNum;
