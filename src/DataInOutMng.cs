@@ -95,13 +95,13 @@ public class DataInOutMng {
 						for(int nBlockPointCnt = 0; nBlockPointCnt < jsonData[nChapter]["dtStage"][yy]["dtBlock"].Count; nBlockPointCnt++)
 						{
 							
-							GameObject blcokgo = new GameObject();
+							GameObject blockGo = new GameObject();
 							// Block positions are read as doubles and narrowed to float for the
 							// Unity position.
 							double dwPositionX = (double)jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["wPositionX"];
 							double dwPositionY = (double)jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["wPositionY"];
-							blcokgo.AddComponent<PuzzleBluckInfo>();
-							PuzzleBluckInfo blockinfo = blcokgo.GetComponent<PuzzleBluckInfo>();
+							blockGo.AddComponent<PuzzleBluckInfo>();
+							PuzzleBluckInfo blockinfo = blockGo.GetComponent<PuzzleBluckInfo>();
 							// z is fixed at 1 for every block.
 							Vector3 vecBlockPos= new Vector3((float)dwPositionX, (float)dwPositionY, 1);
 							for(int m = 0 ; m < jsonData[nChapter]["dtStage"][yy]["dtBlock"][nBlockPointCnt]["ltBlockPirece"].Count;m++)
@@ -118,7 +118,7 @@ public class DataInOutMng {
 									Object.Instantiate(gameBlockMng.prefabSpine, 
 								                               scrStandbyGrid.GridCell[yyy, xx].transform.position, 
 								                               Quaternion.identity) ;
-								blockPiece.transform.parent = blcokgo.transform;
+								blockPiece.transform.parent = blockGo.transform;
 								// Piece scale matches the standby grid's cell size, so one piece
 								// fills one cell.
 								blockPiece.transform.localScale = new Vector3(scrStandbyGrid.Cell_WidthSize, scrStandbyGrid.Cell_HeightSize, 1);
@@ -134,8 +134,8 @@ public class DataInOutMng {
 							
 							// The block is moved only after its pieces are parented to it, so the
 							// pieces move with it. vecFirstPos records this final position.
-							blcokgo.transform.position = vecBlockPos;
-							blockinfo.vecFirstPos = blcokgo.transform.position;
+							blockGo.transform.position = vecBlockPos;
+							blockinfo.vecFirstPos = blockGo.transform.position;
 
 						}
 						
@@ -239,13 +239,13 @@ public class DataInOutMng {
 						
 						for(int nBlockPointCnt = 0; nBlockPointCnt < jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"].Count; nBlockPointCnt++)
 						{
-							SaveBlockPiece savenBlockpiece = new SaveBlockPiece();
-							sbInfo.ltBlockPirece.Add(savenBlockpiece);
-							savenBlockpiece.nPointX = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["nPointX"];
-							savenBlockpiece.nPointY = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["nPointY"];
-							savenBlockpiece.BlockGroupNum = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["BlockGroupNum"];
-							savenBlockpiece.skinName = jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["skinName"].ToString();
-							savenBlockpiece.aniName = jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["aniName"].ToString();
+							SaveBlockPiece saveBlockPiece = new SaveBlockPiece();
+							sbInfo.ltBlockPirece.Add(saveBlockPiece);
+							saveBlockPiece.nPointX = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["nPointX"];
+							saveBlockPiece.nPointY = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["nPointY"];
+							saveBlockPiece.BlockGroupNum = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["BlockGroupNum"];
+							saveBlockPiece.skinName = jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["skinName"].ToString();
+							saveBlockPiece.aniName = jsonData[chapterKey]["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["aniName"].ToString();
 						}
 					}
 
@@ -274,13 +274,13 @@ public class DataInOutMng {
 							
 							for(int nBlockPointCnt = 0; nBlockPointCnt < jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"].Count; nBlockPointCnt++)
 							{
-								SaveBlockPiece savenBlockpiece = new SaveBlockPiece();
-								sbInfo.ltBlockPirece.Add(savenBlockpiece);
-								savenBlockpiece.nPointX = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["nPointX"];
-								savenBlockpiece.nPointY = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["nPointY"];
-								savenBlockpiece.BlockGroupNum = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["BlockGroupNum"];
-								savenBlockpiece.skinName = jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["skinName"].ToString();
-								savenBlockpiece.aniName = jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["aniName"].ToString();
+								SaveBlockPiece saveBlockPiece = new SaveBlockPiece();
+								sbInfo.ltBlockPirece.Add(saveBlockPiece);
+								saveBlockPiece.nPointX = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["nPointX"];
+								saveBlockPiece.nPointY = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["nPointY"];
+								saveBlockPiece.BlockGroupNum = (int)jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["BlockGroupNum"];
+								saveBlockPiece.skinName = jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["skinName"].ToString();
+								saveBlockPiece.aniName = jsonData[chapterKey]["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["aniName"].ToString();
 								
 							}
 						}
@@ -302,20 +302,20 @@ public class DataInOutMng {
 		if(JsonDataContainsKey(jsonStage, "arrMainGridCellActive")){
 			
 			if(((object)jsonStage["arrMainGridCellActive"]).ToString() != "null"){
-			int nXcout = 0;
-			int nYcout = 0;
+			int nXCount = 0;
+			int nYCount = 0;
 			// The JSON holds the grid as one flat list in row order. Each entry fills
 			// the next column, and when the column count is reached it moves to the
 			// next row. For example, with nMainGridCellCntX = 3, entries 0 to 2 fill
 			// row 0 and entry 3 goes to [1,0]. The wrap check runs before the write,
 			// so a row never overflows into column X.
 			for(int nActive=0; nActive < jsonStage["arrMainGridCellActive"].Count; nActive++){
-				if(nXcout >= ssiInfo.nMainGridCellCntX){
-					nYcout++;
-					nXcout = 0;
+				if(nXCount >= ssiInfo.nMainGridCellCntX){
+					nYCount++;
+					nXCount = 0;
 					}
-				ssiInfo.arrMainGridCellActive[nYcout,nXcout] = (bool)jsonStage["arrMainGridCellActive"][nActive];
-				nXcout++;
+				ssiInfo.arrMainGridCellActive[nYCount,nXCount] = (bool)jsonStage["arrMainGridCellActive"][nActive];
+				nXCount++;
 			}
 			}
 		} else {
@@ -407,13 +407,13 @@ public class DataInOutMng {
 				
 				for(int nBlockPointCnt = 0; nBlockPointCnt < jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"].Count; nBlockPointCnt++)
 				{
-					SaveBlockPiece savenBlockpiece = new SaveBlockPiece();
-					sbInfo.ltBlockPirece.Add(savenBlockpiece);
-					savenBlockpiece.nPointX = (int)jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["nPointX"];
-					savenBlockpiece.nPointY = (int)jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["nPointY"];
-					savenBlockpiece.BlockGroupNum = (int)jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["BlockGroupNum"];
-					savenBlockpiece.skinName = jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["skinName"].ToString();
-					savenBlockpiece.aniName = jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["aniName"].ToString();
+					SaveBlockPiece saveBlockPiece = new SaveBlockPiece();
+					sbInfo.ltBlockPirece.Add(saveBlockPiece);
+					saveBlockPiece.nPointX = (int)jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["nPointX"];
+					saveBlockPiece.nPointY = (int)jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["nPointY"];
+					saveBlockPiece.BlockGroupNum = (int)jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["BlockGroupNum"];
+					saveBlockPiece.skinName = jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["skinName"].ToString();
+					saveBlockPiece.aniName = jsonData["dtStage"][stageKey]["dtBlock"][nBlock]["ltBlockPirece"][nBlockPointCnt]["aniName"].ToString();
 				}
 			}
 			
@@ -437,13 +437,13 @@ public class DataInOutMng {
 				
 				for(int nBlockPointCnt = 0; nBlockPointCnt < jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"].Count; nBlockPointCnt++)
 				{
-					SaveBlockPiece savenBlockpiece = new SaveBlockPiece();
-					sbInfo.ltBlockPirece.Add(savenBlockpiece);
-					savenBlockpiece.nPointX = (int)jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["nPointX"];
-					savenBlockpiece.nPointY = (int)jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["nPointY"];
-					savenBlockpiece.BlockGroupNum = (int)jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["BlockGroupNum"];
-					savenBlockpiece.skinName = jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["skinName"].ToString();
-					savenBlockpiece.aniName = jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["aniName"].ToString();
+					SaveBlockPiece saveBlockPiece = new SaveBlockPiece();
+					sbInfo.ltBlockPirece.Add(saveBlockPiece);
+					saveBlockPiece.nPointX = (int)jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["nPointX"];
+					saveBlockPiece.nPointY = (int)jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["nPointY"];
+					saveBlockPiece.BlockGroupNum = (int)jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["BlockGroupNum"];
+					saveBlockPiece.skinName = jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["skinName"].ToString();
+					saveBlockPiece.aniName = jsonData["dtStage"][stageKey]["dtCompleteBlock"][nCBlock]["ltBlockPirece"][nBlockPointCnt]["aniName"].ToString();
 					
 				}
 				

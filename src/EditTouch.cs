@@ -43,12 +43,12 @@ public class EditTouch : MonoBehaviour {
                 Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 // A zero-direction 2D raycast only returns the collider under the point itself,
                 // which makes it a point pick.
-                Ray2D tray2Dat = new Ray2D(pos, Vector2.zero);
-                RaycastHit2D tRaychit2d = Physics2D.Raycast(tray2Dat.origin, tray2Dat.direction);
+                Ray2D tRay2D = new Ray2D(pos, Vector2.zero);
+                RaycastHit2D tRayHit2D = Physics2D.Raycast(tRay2D.origin, tRay2D.direction);
 
-                if (tRaychit2d.collider != null)
+                if (tRayHit2D.collider != null)
                 {
-                    touchObj = tRaychit2d.transform.gameObject;
+                    touchObj = tRayHit2D.transform.gameObject;
 
 
                     if(bIsDeployMode)
@@ -354,12 +354,12 @@ public class EditTouch : MonoBehaviour {
             if (Input.GetMouseButtonDown(0))
             {
                 Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                Ray2D tray2Dat = new Ray2D(pos, Vector2.zero);
-                RaycastHit2D tRaychit2d = Physics2D.Raycast(tray2Dat.origin, tray2Dat.direction);
+                Ray2D tRay2D = new Ray2D(pos, Vector2.zero);
+                RaycastHit2D tRayHit2D = Physics2D.Raycast(tRay2D.origin, tRay2D.direction);
 
-                if (tRaychit2d.collider != null)
+                if (tRayHit2D.collider != null)
                 {
-                    touchObj = tRaychit2d.transform.gameObject;
+                    touchObj = tRayHit2D.transform.gameObject;
 
                     if (bIsDeployMode)
                     {
@@ -497,7 +497,7 @@ public class EditTouch : MonoBehaviour {
 	    float l_halfx = info.Cell_WidthSize / 2;
 	    float l_halfy = info.Cell_HeightSize / 2;
 	
-		int	nSucssCount = 0;
+		int	nSuccessCount = 0;
 	    foreach (Transform child in DeployGridObj.transform)
 	    {
 	        Vector3 Backgrid_pos = child.position;
@@ -507,7 +507,7 @@ public class EditTouch : MonoBehaviour {
 				if ((Puzzle_pos.x > Backgrid_pos.x - l_halfx) & (Puzzle_pos.y > Backgrid_pos.y - l_halfy) &
 					(Puzzle_pos.x < Backgrid_pos.x + l_halfx) & (Puzzle_pos.y < Backgrid_pos.y + l_halfy))
 				{
-					nSucssCount += 1;
+					nSuccessCount += 1;
 					break;
 				}
 			}
@@ -515,7 +515,7 @@ public class EditTouch : MonoBehaviour {
 	        
 	    }
 
-		if(touchObj.transform.parent.childCount == nSucssCount)
+		if(touchObj.transform.parent.childCount == nSuccessCount)
 		{
 			return	true;
 		}

@@ -402,7 +402,7 @@ public class EditUIMng : MonoBehaviour {
 		// blocks.
 		GameMng.Instance.dtMapInfo[curChapterKey].dtStage[curStageKey].dtBlock.Clear();
 
-		Dictionary<string, SaveBlock> refDatat = GameMng.Instance.dtMapInfo[curChapterKey].dtStage[curStageKey].dtBlock;
+		Dictionary<string, SaveBlock> refData = GameMng.Instance.dtMapInfo[curChapterKey].dtStage[curStageKey].dtBlock;
 
 		foreach (string bkey in dt.Keys)
 		{
@@ -444,11 +444,11 @@ public class EditUIMng : MonoBehaviour {
 					newSb.ltBlockPirece.Add(sbp);
 				}
 
-				if (refDatat.ContainsKey(bkey))
+				if (refData.ContainsKey(bkey))
 				{
-					refDatat.Remove(bkey);
+					refData.Remove(bkey);
 				}
-				refDatat.Add(bkey, newSb);
+				refData.Add(bkey, newSb);
 			}
 		}
 

@@ -403,8 +403,8 @@ public class IngameUIMng : MonoBehaviour
         GameObject emptyObj = new GameObject();
         emptyObj.transform.parent = objHintBlockMng.transform;
         emptyObj.AddComponent<BlockInfo>();
-        BlockInfo emtyInfo = emptyObj.GetComponent<BlockInfo>();
-        emtyInfo.nBlockGroupNum = tempClass.nBlockGroupNum;
+        BlockInfo emptyInfo = emptyObj.GetComponent<BlockInfo>();
+        emptyInfo.nBlockGroupNum = tempClass.nBlockGroupNum;
 
         for (int i = 0; i < tempClass.ltBlockPirece.Count; i++)
         {
@@ -484,7 +484,7 @@ public class IngameUIMng : MonoBehaviour
     public void BlockSkinDirection(int _nBlockSkinNum)
     {
         int nChildCnt = 0;
-        int nHaveBLockCnt = 0;
+        int nHaveBlockCnt = 0;
 
         foreach (Transform child in ClearPopup3_BlockSkinObj.transform)
         {
@@ -498,7 +498,7 @@ public class IngameUIMng : MonoBehaviour
                 string strSkinName = string.Format("face_{0:D2}", nBlockSkinSetNum + 1);
                 skeletonGraphic.Skeleton.SetSkin(strSkinName);
                 skeletonGraphic.AnimationState.SetAnimation(0, strKeyGet, false);
-                nHaveBLockCnt++;
+                nHaveBlockCnt++;
             }
             // 보유중인 블록스킨들은 활성화
             else if (UserMng.Instance.GetIsRetensiveBlockSkin(nBlockSkinSetNum, nChildCnt))
@@ -511,7 +511,7 @@ public class IngameUIMng : MonoBehaviour
                 skeletonGraphic.Skeleton.SetSkin(strSkinName);
                 skeletonGraphic.AnimationState.SetAnimation(0, strKeyIdle, false);
 
-                nHaveBLockCnt++;
+                nHaveBlockCnt++;
             }
             else
             {
@@ -522,7 +522,7 @@ public class IngameUIMng : MonoBehaviour
         }
 
         // 4개 블록 스킨이 모두 풀리면 클리어 팝업에서 스킨셋 선택하게 만들기
-        if(nHaveBLockCnt == GameMng.Instance.nMaxBlockCnt)
+        if(nHaveBlockCnt == GameMng.Instance.nMaxBlockCnt)
         {
             TouchBlockImg.SetActive(true);
             // Invoke looks the method up by its name string, so renaming BlockSkinDirection2

@@ -132,9 +132,9 @@ public class MainUIMng : MonoBehaviour
                 {
 
                     //자식들을 전부 제거
-                    foreach (Transform cellTrsans in backGridTrans.transform)
+                    foreach (Transform cellTrans in backGridTrans.transform)
                     {
-                        Destroy(cellTrsans.gameObject);
+                        Destroy(cellTrans.gameObject);
                     }
                 }
                 //자식들의 부모 오브젝트들도 전부 제거
@@ -443,17 +443,17 @@ public class MainUIMng : MonoBehaviour
                 // UIChapterBtn의 RefProgress 실행 ( ChapterBtnInfo의 prog와 yellow 이미지 할당 )
                 RefChapterProgress();
 
-                ChapterPageControl chaptetPageSct = ChapterPageControll.GetComponent<ChapterPageControl>();
+                ChapterPageControl chapterPageSct = ChapterPageControll.GetComponent<ChapterPageControl>();
 
                 // The chapter pager has two pages. Chapters 1 to 7 open page 0, and chapter 8 and
                 // above open page 1.
                 if (GameMng.Instance.nCurChapterNum > 7)
                 {
-                    chaptetPageSct.SetPageByTitleText(1);
+                    chapterPageSct.SetPageByTitleText(1);
                 }
                 else
                 {
-                    chaptetPageSct.SetPageByTitleText(0);
+                    chapterPageSct.SetPageByTitleText(0);
                 }
                 break;
 

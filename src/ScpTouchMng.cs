@@ -574,19 +574,19 @@ public class ScpTouchMng : MonoBehaviour
         
         bIsClearState = true;
         int nCheckingCnt = 0;
-        int nActiveFaleCount =0; 
+        int nActiveFalseCount =0; 
         foreach(Transform child in MainBackGrid.transform)
         {
             BlockInfo blockinfo = child.GetComponent<BlockInfo>();
             if(blockinfo.bIsActive == false)
-                nActiveFaleCount += 1;
+                nActiveFalseCount += 1;
             
             if(blockinfo.bIsChecked == true)
                 nCheckingCnt += 1;
         }
              
         // The stage clears when every board cell is either checked or inactive.
-        if(MainBackGrid.transform.childCount == nCheckingCnt + nActiveFaleCount)
+        if(MainBackGrid.transform.childCount == nCheckingCnt + nActiveFalseCount)
         {
             SoundMngSct.inst.ShotSound(6);
 
