@@ -247,7 +247,6 @@ public class EditTouch : MonoBehaviour {
 
 							foreach (Transform child2 in touchObj.transform.parent.transform)
 							{	
-								BlockInfo Cinfo = child.GetComponent<BlockInfo>();
 								Vector3 Puzzle_pos = child2.position;
 								// The bounds are strict, so a block lying exactly on a cell border
 								// counts for neither cell.
@@ -303,7 +302,6 @@ public class EditTouch : MonoBehaviour {
 	                float l_halfx = info.Cell_WidthSize / 2;
 	                float l_halfy = info.Cell_HeightSize / 2;
 	
-					int	nOnlyCheck = 0;
                     // Each frame the highlight is redrawn. A cell under any block gets spTT at
                     // alpha 0.5. A cell with no block over it is left on spTT2 at alpha 0.2. The
                     // break stops the search at the first block found, so a later block cannot
@@ -325,8 +323,6 @@ public class EditTouch : MonoBehaviour {
 								Color c = sprite.color;
 								c.a = 0.5f;
 								sprite.color = c;
-
-								nOnlyCheck += 1;
 								break;
 							}
 							else

@@ -378,7 +378,6 @@ public class ScpTouchMng : MonoBehaviour
             
             touchObj.transform.parent.transform.position = vec;
         
-            int DeployBlockCount = 0;
             foreach(Transform childMain in MainBackGrid.transform)
             {
                 var mainGridPos = childMain.position;
@@ -395,7 +394,6 @@ public class ScpTouchMng : MonoBehaviour
                                 
                             Color color22 = spriteRender.color;
                             spriteRender.color = color22;
-                            DeployBlockCount += 1;
                         }
                         break;
                     }
@@ -637,11 +635,10 @@ public class ScpTouchMng : MonoBehaviour
             BlockInfo blockinfo = child.GetComponent<BlockInfo>();
             if(blockinfo.bIsChecked == true)
             {
-                BlockInfo blockinfo1 = child.GetComponent<BlockInfo>();
-                if(nMinGroupWidth > blockinfo1.nBlockCellX)
-                    nMinGroupWidth = blockinfo1.nBlockCellX;
-                if(nMinGroupHeight > blockinfo1.nBlockCellY)
-                    nMinGroupHeight = blockinfo1.nBlockCellY;
+                if(nMinGroupWidth > blockinfo.nBlockCellX)
+                    nMinGroupWidth = blockinfo.nBlockCellX;
+                if(nMinGroupHeight > blockinfo.nBlockCellY)
+                    nMinGroupHeight = blockinfo.nBlockCellY;
             }
                 
         }
@@ -659,7 +656,6 @@ public class ScpTouchMng : MonoBehaviour
                     if(nodeStageinfo.dtCompleteBlock.ContainsKey(BlockKey)==false)
                         continue;
                     
-                    bool bIsCompleBlockOverlap =false;
                     for(int j =0; j <nodeStageinfo.dtCompleteBlock[BlockKey].ltBlockPirece.Count; j++)
                     {
                         if((blockinfo.nBlockCellX - nMinGroupWidth) == nodeStageinfo.dtCompleteBlock[BlockKey].ltBlockPirece[j].nPointX
