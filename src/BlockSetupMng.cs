@@ -125,7 +125,7 @@ public class BlockSetupMng : MonoBehaviour
         foreach (Transform blockObj in BlockSetObj.transform)
         {
             // Each child block appears only if the player has earned that block of this skin set.
-            bool bGetReward = UserMng.Instance.GetIsRetensiveBlockSkin(_nBlockSkinSetNum, nBlockCount);
+            bool bGetReward = UserMng.Instance.GetIsRetentiveBlockSkin(_nBlockSkinSetNum, nBlockCount);
 
             if (bGetReward == true)
             {

@@ -106,7 +106,7 @@ public class GpgsMng : Singleton<GpgsMng>
     /// <summary>
     /// Posts only the highest tier reached. For example, 250 clears posts only the 200 tier.
     /// </summary>
-    public void ProgessiveAchievement(AchievementType type, int value)
+    public void ProgressiveAchievement(AchievementType type, int value)
     {
         if (type == AchievementType.PlayCount)
         {

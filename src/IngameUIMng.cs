@@ -501,7 +501,7 @@ public class IngameUIMng : MonoBehaviour
                 nHaveBlockCnt++;
             }
             // 보유중인 블록스킨들은 활성화
-            else if (UserMng.Instance.GetIsRetensiveBlockSkin(nBlockSkinSetNum, nChildCnt))
+            else if (UserMng.Instance.GetIsRetentiveBlockSkin(nBlockSkinSetNum, nChildCnt))
             {
                 child.gameObject.SetActive(true);
                 string strKeyIdle = string.Format("block_get_{0:D2}_idle", nChildCnt + 1);

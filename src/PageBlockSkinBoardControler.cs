@@ -24,7 +24,7 @@ public class PageBlockSkinBoardControler : MonoBehaviour
         int nBlockSkinCount = 0;
         foreach (Transform bChild in BlockSetObj.transform)
         {
-            if(UserMng.Instance.GetIsRetensiveBlockSkin(_nBlockSkinSetNum,nBlockSkinCount))
+            if(UserMng.Instance.GetIsRetentiveBlockSkin(_nBlockSkinSetNum,nBlockSkinCount))
             {
                 bChild.gameObject.SetActive(true);
                 // Names are 1-based and two digits wide: set 4 with child 0 gives skin "face_05"

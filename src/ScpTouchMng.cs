@@ -786,7 +786,7 @@ public class ScpTouchMng : MonoBehaviour
         }
 
         // 클리어가 저장된 뒤의 클리어 수로 업적과 점수를 올린다
-        Singleton<GpgsMng>.GetInstance.ProgessiveAchievement(AchievementType.PlayCount, 0);
+        Singleton<GpgsMng>.GetInstance.ProgressiveAchievement(AchievementType.PlayCount, 0);
         Singleton<GpgsMng>.GetInstance.PostScore();
 
         SoundMngSct.inst.ShotSound(2);

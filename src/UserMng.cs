@@ -569,7 +569,7 @@ public class UserMng : MonoBehaviour
 		return nAllClearCount;
 	}
 
-	public bool GetIsRetensiveBlockSkin(int _nBlockSkinSetNum, int _nBlockSkinNum)
+	public bool GetIsRetentiveBlockSkin(int _nBlockSkinSetNum, int _nBlockSkinNum)
 	{
 		string strHeadSkinSetKey = "BlockSet" + _nBlockSkinSetNum;
 

@@ -514,7 +514,7 @@ public class MenuTests : GameTest
     {
         StartWithClears(clears);
         Assert.Equal(blocks, SavedSkinBlocks(set));
-        Assert.Equal(blocks, Enumerable.Range(0, 12).Count(b => UserMng.Instance.GetIsRetensiveBlockSkin(set, b)));
+        Assert.Equal(blocks, Enumerable.Range(0, 12).Count(b => UserMng.Instance.GetIsRetentiveBlockSkin(set, b)));
     }
 
     [Theory]

@@ -387,7 +387,7 @@ public class ServicesAndEditorTests : GameTest
         Assert.DoesNotContain("InApp01", UnityBinder.Calls);
     }
 
-    // GpgsMng.ProgessiveAchievement: the tier reached by the saved clears, posted once.
+    // GpgsMng.ProgressiveAchievement: the tier reached by the saved clears, posted once.
     [Theory]
     [InlineData(49, null)]
     [InlineData(50, "ACHIEVEMENT_ID_0")]
@@ -398,7 +398,7 @@ public class ServicesAndEditorTests : GameTest
     public void Gpgs_AchievementTierPostedOnce(int clears, string achievement)
     {
         StartWithClears(clears);
-        Run("call GpgsMng GpgsMng ProgessiveAchievement PlayCount 0", "call GpgsMng GpgsMng ProgessiveAchievement PlayCount 0");
+        Run("call GpgsMng GpgsMng ProgressiveAchievement PlayCount 0", "call GpgsMng GpgsMng ProgressiveAchievement PlayCount 0");
         Assert.Equal(achievement == null ? new string[0] : new[] { "achievement " + achievement + " 100" }, Reported);
     }
 
